@@ -2132,12 +2132,12 @@ public class BattleCtr : MonoBehaviour
                             // Shield checks run in sequence and a later one overrides an earlier
                             // one. The all-shield cap is last and limits damage to max HP times
                             // allShieldPer.
-                            if (SkillType == SkillDLab.SkillType.NORMAL && tt.isPhysicalShield())
+                            if (SkillType == SkillDLab.SkillType.PHYSICS && tt.isPhysicalShield())
                             {
 
                                 bc = w.random(11);
                             }
-                            if (SkillType == SkillDLab.SkillType.NORMAL && tt.isPhysicalShieldParfect())
+                            if (SkillType == SkillDLab.SkillType.PHYSICS && tt.isPhysicalShieldParfect())
                             {
 
                                 bc = 0;
@@ -4693,7 +4693,7 @@ public class BattleCtr : MonoBehaviour
 
 
             case "IfPhysicalAttackReceive":
-                if (skillScript_attackType == SkillDLab.SkillType.NORMAL)
+                if (skillScript_attackType == SkillDLab.SkillType.PHYSICS)
                 {
                     //成功
                 }

@@ -36,7 +36,7 @@ public class Book : MonoBehaviour
 		cinfo2 = new BoxListCtr.CardInfo[gd.lib_c.data.GetLength(0)];
 		for(int i=0;i<cinfo2.GetLength(0);i++)
 		{
-			int id = int.Parse(gd.lib_c.data[i, (int)CharaDLab.Col.id]);
+			int id = int.Parse(gd.lib_c.data[i, (int)CharaDLab.Para.ID]);
 			bool done = false;
 			// Linear search of the owned list per card, so cost is cards times owned entries, fine
 			// at this size.

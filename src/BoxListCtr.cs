@@ -149,7 +149,7 @@ public class BoxListCtr : MonoBehaviour
 			if(mode == Mode.CARD || mode == Mode.DECK)
 			{
 				//外部通信入ったら
-				if(gd.lib_c.get(cinfos[i].id,(int)CharaDLab.Col.trade) >= 1)
+				if(gd.lib_c.get(cinfos[i].id,(int)CharaDLab.Para.TRADE) >= 1)
 				{
 					continue;
 				}
@@ -209,7 +209,7 @@ public class BoxListCtr : MonoBehaviour
 
 		if(!cinfo.lockcard && !cinfo.notgetcard)
 		{
-			zono = gd.lib_c.get(cinfo.id,(int)CharaDLab.Col.zono);
+			zono = gd.lib_c.get(cinfo.id,(int)CharaDLab.Para.IMAGEID);
 		}
 
 		if(sprite == null)
@@ -221,7 +221,7 @@ public class BoxListCtr : MonoBehaviour
 
 
 		int rare = -1;//レア度で下とか裏向きとかに変化
-		rare = gd.lib_c.get(cinfo.id,(int)CharaDLab.Col.rare);
+		rare = gd.lib_c.get(cinfo.id,(int)CharaDLab.Para.RARE);
 
 
 
@@ -383,7 +383,7 @@ public class BoxListCtr : MonoBehaviour
 				if(mode == Mode.CARD || mode == Mode.DECK)
 				{
 					//外部通信入ったら
-					if(gd.lib_c.get(cinfos[i].id,(int)CharaDLab.Col.trade) >= 1)
+					if(gd.lib_c.get(cinfos[i].id,(int)CharaDLab.Para.TRADE) >= 1)
 					{
 						continue;
 					}

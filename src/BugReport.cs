@@ -124,7 +124,7 @@ public class BugReport : MonoBehaviour {
 		CGIctr.Result result = cgi.checkEnd();
 		// On a failed request the scene still returns to WAIT, and the cached list on screen is
 		// kept.
-		if (result != CGIctr.Result.WAIT) {
+		if (result != CGIctr.Result.NONE) {
 			if (result == CGIctr.Result.OK) {
 				Json js = cgi.getDownData();
 				//バグリストのバージョンを保存
@@ -279,7 +279,7 @@ public class BugReport : MonoBehaviour {
 		}
 		
 		CGIctr.Result result = cgi.checkEnd();
-		if (result != CGIctr.Result.WAIT) {
+		if (result != CGIctr.Result.NONE) {
 			if (result == CGIctr.Result.OK) {
 				//保存
 				gd.sd.bugReport_hokokuzumi.Add(clickHokoku_bugid);
@@ -577,7 +577,7 @@ public class BugReport : MonoBehaviour {
 		}
 		
 		CGIctr.Result result = cgi.checkEnd();
-		if (result != CGIctr.Result.WAIT) {
+		if (result != CGIctr.Result.NONE) {
 			if (result == CGIctr.Result.OK) {
 				Json js = cgi.getDownData();
 				//制限中

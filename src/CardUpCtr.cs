@@ -29,7 +29,7 @@ public class CardUpCtr : MonoBehaviour
 
 		for(int i=0;i<a.GetLength(0);i++)
 		{
-			a[i] = new BoxListCtr.CardInfo(int.Parse(gd.lib_c.data[w.random(gd.lib_c.data.GetLength(0)), (int)CharaDLab.Col.id]),w.random(99)+1,w.random(10000));
+			a[i] = new BoxListCtr.CardInfo(int.Parse(gd.lib_c.data[w.random(gd.lib_c.data.GetLength(0)), (int)CharaDLab.Para.ID]),w.random(99)+1,w.random(10000));
 		}
 
 		boxctr.init(gd,a,BoxListCtr.Mode.CARD,cardClick);

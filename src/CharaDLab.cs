@@ -83,6 +83,7 @@ public class CharaDLab : MyDataLib
 		
 		STEELITEM,
 		STEELITEMPER,
+		TRADE,
 	}
 	
 }

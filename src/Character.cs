@@ -251,7 +251,7 @@ public class Character
 					if( skill[j] == 0 ) 
 					{
 						skill[j] = learnskill;
-						skillLv[j] = lib_skill.get( learnskill, (int)SkillDLab.Para.LV );
+						skillLv[j] = lib_skill.get( learnskill, (int)SkillDLab.Para.STARTLV );
 						skillItemNum[j] = lib_skill.get( learnskill, (int)SkillDLab.Para.ITEMNUM );
 						learnf = true;
 						
@@ -272,10 +272,10 @@ public class Character
 					if( special[j] == 0 ) 
 					{	
 						special[j] = learnskill;
-						specialLv[j] = lib_spe.get( learnskill, (int)SpecialDLab.Para.LV );
-						// specialNum is filled from the ITEMNUM column, just as skillItemNum is
+						specialLv[j] = lib_spe.get( learnskill, (int)SpecialDLab.Para.STARTLV );
+						// specialNum is filled from the INVOKENUM column, just as skillItemNum is
 						// for skills.
-						specialNum[j] = lib_spe.get( learnskill, (int)SpecialDLab.Para.ITEMNUM );
+						specialNum[j] = lib_spe.get( learnskill, (int)SpecialDLab.Para.INVOKENUM );
 						learnf = true;
 						
 						//今回学習したスキルにセットする

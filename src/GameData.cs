@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Json;
+using static Json;
 using UnityEngine.UI;
 
 /// <summary>
@@ -215,7 +215,7 @@ public class GameData : MonoBehaviour
 	/// </summary>
 	public bool isUnlockCard(int id)
 	{
-		return unlockCard[lib_c.get(id,(int)CharaDLab.Col.unlock)];
+		return unlockCard[lib_c.get(id,(int)CharaDLab.Para.UNLOCK)];
 	}
 
 	public void se(int idd)
