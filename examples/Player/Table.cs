@@ -62,8 +62,8 @@ public static partial class Table
 	public static T UI<T>(string name, GameObject parent, float x = 0, float y = 0, float w = 100, float h = 100) where T : Component
 		=> UI(name, parent, x, y, w, h).AddComponent<T>();
 
-	/// <summary>A root object carrying a script, as a prefab's root would.</summary>
-	public static T Root<T>(string name) where T : Component => UI(name, null).AddComponent<T>();
+	/// <summary>A prefab's root: a screen-sized canvas carrying the script.</summary>
+	public static T Root<T>(string name) where T : Component => Canvas(name).AddComponent<T>();
 
 	public static GameObject Child(string name, GameObject parent)
 	{
