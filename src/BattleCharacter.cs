@@ -327,6 +327,7 @@ public class BattleCharacter
 		upAllTask += upItemSkillUp;
 		upAllTask += upItemSkillUpToMe;
 		upAllTask += upDamageToPer;
+		upAllTask += upDownUseSp;
 		upAllTask += upFastAction;
 		upAllTask += upMyResurrection;
 		upAllTask += upAliveTurn;
@@ -1113,7 +1114,7 @@ public class BattleCharacter
 			
 			for(int a=2; a<8; a++)
 			{
-				updown[a] += lib_c.get(c.id,21+a);
+				updown[a] += lib_c.get(c.id,19+a);
 			}
 			return true;
 		}

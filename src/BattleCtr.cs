@@ -401,7 +401,7 @@ public class BattleCtr : MonoBehaviour
         {
             // ';' separates enemies and ',' separates fields. [0] is the character id and [1] the
             // level, so lvup = level-1. Skill j's level is at 3+2j (3, 5, ...) and special j's
-            // level at 23+2j.
+            // level at 43+2j.
             string[] decksAll = gd.enemyDeckDataStr.Split(new char[] { ';' });
             enemyNum = 3;
             for (int i = 0; i < enemyNum; i++)
@@ -420,7 +420,7 @@ public class BattleCtr : MonoBehaviour
                 }
                 for (int j = 0; j < c.special.GetLength(0); j++)
                 {
-                    c.specialLv[j] = int.Parse(decks[20 + 2 + j * 2 + 1]);
+                    c.specialLv[j] = int.Parse(decks[40 + 2 + j * 2 + 1]);
                 }
                 BCharas.Add(new BattleCharacter(c, BattleCharacter.Group.ENEMY, gd));
             }
@@ -2274,7 +2274,7 @@ public class BattleCtr : MonoBehaviour
                     }
                     if (dam > 0)
                     {
-                        BCharas[tage].damage(dam);
+                        BCharas[tage].spDamage(dam);
                     }
 
 
@@ -2417,7 +2417,7 @@ public class BattleCtr : MonoBehaviour
                                 plusup = my.getItemSkillUpValue(plusup);
                                 if (plusup > 0)
                                 {
-                                    tt.getItemSkillUpToMeValue(plusup);
+                                    plusup = tt.getItemSkillUpToMeValue(plusup);
                                 }
                             }
                             if (plusup > 0)
@@ -2604,7 +2604,7 @@ public class BattleCtr : MonoBehaviour
                         hp = my.getItemSkillUpValue(hp);
                         if (hp > 0)
                         {
-                            tt.getItemSkillUpToMeValue(hp);
+                            hp = tt.getItemSkillUpToMeValue(hp);
                         }
                     }
                     hp = valueBigReflection(cd_para, hp, myBcharaIndex);
@@ -2653,7 +2653,7 @@ public class BattleCtr : MonoBehaviour
                         sp = my.getItemSkillUpValue(sp);
                         if (sp > 0)
                         {
-                            tt.getItemSkillUpToMeValue(sp);
+                            sp = tt.getItemSkillUpToMeValue(sp);
                         }
                     }
 
@@ -2706,7 +2706,7 @@ public class BattleCtr : MonoBehaviour
                         hp = my.getItemSkillUpValue(hp);
                         if (hp > 0)
                         {
-                            tt.getItemSkillUpToMeValue(hp);
+                            hp = tt.getItemSkillUpToMeValue(hp);
                         }
                     }
 
@@ -2722,7 +2722,7 @@ public class BattleCtr : MonoBehaviour
                         sp = my.getItemSkillUpValue(sp);
                         if (sp > 0)
                         {
-                            tt.getItemSkillUpToMeValue(sp);
+                            sp = tt.getItemSkillUpToMeValue(sp);
                         }
                     }
 
@@ -5016,7 +5016,7 @@ public class BattleCtr : MonoBehaviour
             if (skillScript_break)
             {
                 skillScript_break = false;
-                skillScriptIndex = sScript.list.Count;
+                break;
             }
         }
     }
@@ -5278,7 +5278,7 @@ public class BattleCtr : MonoBehaviour
                 my.setSkillCache();
 
                 my.setActiveSkill(20);
-                my.setTarget(makeBoolTargets((SkillDLab.Target)lib_skill.get(20, 7), i), i);
+                my.setTarget(makeBoolTargets((SkillDLab.Target)lib_skill.get(20, 7), i), lib_skill.get(20, 7));
             }
             //猛毒だったら
             else if (my.badState == SkillDLab.BadState.SUPERPOISON)
@@ -5287,7 +5287,7 @@ public class BattleCtr : MonoBehaviour
                 my.setSkillCache();
 
                 my.setActiveSkill(21);
-                my.setTarget(makeBoolTargets((SkillDLab.Target)lib_skill.get(21, 7), i), i);
+                my.setTarget(makeBoolTargets((SkillDLab.Target)lib_skill.get(21, 7), i), lib_skill.get(21, 7));
             }
         }
 
