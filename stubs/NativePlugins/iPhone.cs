@@ -1,6 +1,6 @@
 // Stand-in for the iPhone native plug-in bridge (AdMob banner and the in-app purchase medal shop).
 // The native plug-in itself is not rebuilt here: nothing is shown and nothing is ever sold.
-// Calls are recorded so they can be observed; a test may queue a purchase with SetPurchaseForTest.
+// Calls are recorded and logged (Debug.Log) so they can be observed; a test may queue a purchase with SetPurchaseForTest.
 
 /// <summary>
 /// iPhone native bridge stand-in, global namespace like the game's callers expect.
@@ -24,6 +24,7 @@ public static class iPhone
 	public static void Admob(string unitId)
 	{
 		LastAdmobUnitId = unitId;
+		UnityEngine.Debug.Log("iPhone.Admob " + unitId);
 	}
 
 	/// <summary>Opens the medal shop on device; here it only remembers that it was opened.</summary>
@@ -32,6 +33,7 @@ public static class iPhone
 		MedalShopOpened = true;
 		LastMedalShopEnglish = english;
 		LastMedalShopProductIds = productIds;
+		UnityEngine.Debug.Log("iPhone.MedalShop opened");
 	}
 
 	/// <summary>
@@ -45,6 +47,7 @@ public static class iPhone
 			hasPendingPurchase = false;
 			return pendingPurchase;
 		}
+		UnityEngine.Debug.Log("iPhone.MedalShopIsEnd -1 (closed, nothing bought)");
 		return -1;
 	}
 
