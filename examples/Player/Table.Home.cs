@@ -19,7 +19,20 @@ public static partial class Table
 			home.text_netBattleNokoriNum = UI<Text>("text_netBattleNokoriNum", home.canvas, 200, -100, 160, 40);
 			home.infoIcon = UI("infoIcon", home.canvas, 250, 300, 40, 40);
 			home.infoIcon.SetActive(false);
+			var hud = UI<UIGpAndMedal>("gpAndMedal", home.canvas, 0, 440, 640, 40);
+			hud.gp = Number("gp", hud.gameObject, -150);
+			hud.medal = Number("medal", hud.gameObject, 150);
 			return home.gameObject;
 		});
+	}
+
+	/// <summary>A number drawn with image digits cloned from its hidden child "base".</summary>
+	static MyUIImageNum Number(string name, GameObject parent, float x)
+	{
+		var n = UI<MyUIImageNum>(name, parent, x, 0, 200, 40);
+		n.num = 0;
+		n.baseImageGO = UI("base", n.gameObject, -80, 0, 14, 24);
+		n.baseImageGO.AddComponent<Image>();
+		return n;
 	}
 }
