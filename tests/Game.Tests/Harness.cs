@@ -1,10 +1,15 @@
 // Test helpers: a fresh start of the game as a new process would have it, frames without waiting,
 // polling for network replies, and one in-process game server on loopback for the online tests.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -63,11 +68,23 @@ public static class Harness
 	{
 		online = withServer;
 		if (withServer) Server();
-		foreach (var t in typeof(GameData).Assembly.GetTypes())
-			if (!t.ContainsGenericParameters) t.TypeInitializer?.Invoke(null, null);
-		foreach (var t in typeof(iPhone).Assembly.GetTypes()) t.TypeInitializer?.Invoke(null, null);
+		foreach (var (f, v) in statics) f.SetValue(null, Fresh(v));
 		Host.Start(dir, scene, 1, platform);
 	}
+
+	// The game's statics as first initialised. Invoking a type initializer again does not run it on .NET 10,
+	// so each start puts these values back (arrays and empty collections as new copies).
+	static readonly List<(FieldInfo, object)> statics = typeof(GameData).Assembly.GetTypes().Concat(typeof(iPhone).Assembly.GetTypes())
+		.Where(t => !t.ContainsGenericParameters)
+		.SelectMany(t =>
+		{
+			RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+			return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+				.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, Fresh(f.GetValue(null))));
+		}).ToList();
+
+	static object Fresh(object v) => v is Array a ? a.Clone()
+		: v is ICollection c && c.Count == 0 && v.GetType().GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(v.GetType()) : v;
 
 	public static void Frames(int n) => Host.Frames(n, false);
 
