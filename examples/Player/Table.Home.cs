@@ -18,6 +18,7 @@ public static partial class Table
 			home.canvas = UI("canvas", home.gameObject, 0, 0, 640, 960);
 			home.text_netBattleNokoriNum = UI<Text>("text_netBattleNokoriNum", home.canvas, 200, -100, 160, 40);
 			home.infoIcon = UI("infoIcon", home.canvas, 250, 300, 40, 40);
+			home.infoIcon.AddComponent<Image>().sprite = Resources.Load<Sprite>("blank/infoIcon");
 			home.infoIcon.SetActive(false);
 			var hud = UI<UIGpAndMedal>("gpAndMedal", home.canvas, 0, 440, 640, 40);
 			hud.gp = Number("gp", hud.gameObject, -150);

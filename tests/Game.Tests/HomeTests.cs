@@ -12,7 +12,7 @@ public class HomeTests
 		Assert.True(Harness.Until(() => State<TitleCtr>() == "WAIT" && !MyFade.isActive()));
 		before?.Invoke(Harness.Gd);
 		Harness.Cmd("click TitleCtr.titleClick");
-		Assert.True(Harness.Until(() => State<HomeCtr>() == "LOGINBONUSWAIT" || State<HomeCtr>() == "WAIT"));
+		Assert.True(Harness.Until(() => State<HomeCtr>().EndsWith("WAIT")));
 	}
 
 	/// <summary>Home with the chain done: no bonus or help left, the cards given in the box.</summary>
@@ -47,6 +47,36 @@ public class HomeTests
 		Assert.Null(Window());
 		Assert.Null(One<Help>());
 		Assert.Equal(15, Harness.Gd.gp);
+	}
+
+	[Fact]
+	public void OnlineStartFetchesNewsOnce()
+	{
+		Harness.Boot(Harness.NewDir(), withServer: true);
+		GameData.playerName = "News";
+		Assert.True(Harness.Until(() => State<TitleCtr>() == "WAIT" && CGIctr.loginOK && !MyFade.isActive()));
+		Harness.Cmd("click TitleCtr.titleClick");
+		Assert.True(Harness.Until(() => State<HomeCtr>() == "LOGINBONUSWAIT"));
+		Assert.True(Harness.Gd.sd.infoIcon_new && Harness.Newest<HomeCtr>().infoIcon.activeSelf);
+		Assert.Equal(1, Harness.Gd.infoListVer);
+		Assert.StartsWith("【お知らせ】", Harness.Gd.w.loadDmobile(GameData.INFO_PATH));
+	}
+
+	[Fact]
+	public void AlbumRewardThenOneTimeGift()
+	{
+		ToHome(Harness.NewDir(), gd =>
+		{
+			gd.sd.loginBonusTime = System.DateTime.Now.ToString("o");
+			gd.sd.bookCompShowFlag = true;
+			gd.box.addCard(122);
+		});
+		Assert.StartsWith("図鑑コンプリート！！\nメダルを5枚ｹﾞｯﾄ!\n暗号[ハツガチャニ]", Window());
+		Harness.Cmd("click MyWindowCtr.clickOK");
+		Assert.StartsWith("メダルを3枚入手。", Window());
+		Harness.Cmd("click MyWindowCtr.clickOK");
+		Assert.Equal((8, true, "WAIT"), (Harness.Gd.medal, Harness.Gd.ango[5], State<HomeCtr>()));
+		Assert.False(Harness.Gd.sd.bookCompShowFlag);
 	}
 
 	[Theory]
