@@ -114,11 +114,14 @@ public static class Host
 		}
 	}
 
-	static void Press(string name)
+	/// <summary>"name": the last active button of that name; "name n": the n-th (from 1, in hierarchy order).</summary>
+	static void Press(string spec)
 	{
-		var b = Engine.SceneObjects().Where(g => g.name == name && g.activeInHierarchy)
-			.Select(g => g.GetComponent<Button>()).LastOrDefault(x => x != null)
-			?? throw new InvalidOperationException("no active button " + name);
+		var p = spec.Split(' ', 2);
+		var all = Engine.SceneObjects().Where(g => g.name == p[0] && g.activeInHierarchy)
+			.Select(g => g.GetComponent<Button>()).Where(x => x != null).ToList();
+		var b = (p.Length > 1 ? all.ElementAtOrDefault(int.Parse(p[1]) - 1) : all.LastOrDefault())
+			?? throw new InvalidOperationException("no active button " + spec);
 		b.Press();
 	}
 
