@@ -2,9 +2,11 @@
 // polling for network replies, and one in-process game server on loopback for the online tests.
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -30,6 +32,13 @@ public static class Harness
 		public bool IsBypassed(Uri host) => false;
 	}
 	static bool online;
+
+	// The game's statics as first loaded (a type initializer cannot be run again on .NET), restored at each Boot.
+	static readonly (FieldInfo f, object v)[] statics = typeof(GameData).Assembly.GetTypes().Concat(typeof(iPhone).Assembly.GetTypes())
+		.Where(t => !t.ContainsGenericParameters)
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly)
+		.Select(f => (f, f.GetValue(null) is Array a ? a.Clone() : f.GetValue(null))).ToArray();
 
 	static int FreePort()
 	{
@@ -63,9 +72,7 @@ public static class Harness
 	{
 		online = withServer;
 		if (withServer) Server();
-		foreach (var t in typeof(GameData).Assembly.GetTypes())
-			if (!t.ContainsGenericParameters) t.TypeInitializer?.Invoke(null, null);
-		foreach (var t in typeof(iPhone).Assembly.GetTypes()) t.TypeInitializer?.Invoke(null, null);
+		foreach (var (f, v) in statics) f.SetValue(null, v is Array a ? a.Clone() : v);
 		Host.Start(dir, scene, 1, platform);
 	}
 
