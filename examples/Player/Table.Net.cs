@@ -1,4 +1,5 @@
 // The host's part: the bug report board, the news window, the net battle and the ranking prefabs.
+// The net battle's deck bars are Prefabs/Home/Parts/Deckbar (the deck screens' part).
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -67,6 +68,20 @@ public static partial class Table
 		});
 		Size("InfoCtrButton.icons", 2);
 
+		Prefab("Prefabs/Home/NetBattle", () =>
+		{
+			var n = Root<NetBattle>("NetBattle");
+			n.text_netBattleNokoriNum = UI<Text>("text_netBattleNokoriNum", n.gameObject, 200, 430, 200, 50);
+			n.deckList = UI("deckList", n.gameObject, 0, -40, 640, 860);
+			n.deckSelect = UI<DeckSelect>("deckSelect", n.deckList, 0, 0, 640, 860);
+			n.deckSelect.button_back = UI<Button>("button_back", n.deckSelect.gameObject, -240, -400, 140, 60);
+			n.match = UI("match", n.gameObject, 0, -40, 640, 860);
+			var back = UI<Button>("button_back", n.match, -240, -400, 140, 60);
+			n.match.SetActive(false);
+			OnClicks(n, (back, "clickBackMatch"));
+			return n.gameObject;
+		});
+
 		Prefab("Prefabs/Home/Ranking", () =>
 		{
 			var r = Root<Ranking>("Ranking");
@@ -82,6 +97,7 @@ public static partial class Table
 			r.lineCtr.text_name = UI<Text>("text_name", r.line, 0, 0, 240, 40);
 			r.lineCtr.text_rp = UI<Text>("text_rp", r.line, 200, 0, 140, 40);
 			r.line.SetActive(false);
+			OnClicks(r, (UI<Button>("button_back", r.gameObject, -240, -440, 140, 60), "clickBack"));
 			return r.gameObject;
 		});
 		Size("RankingLineCtr.icon", 4);
