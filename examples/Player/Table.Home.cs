@@ -20,6 +20,8 @@ public static partial class Table
 			home.infoIcon = UI("infoIcon", home.canvas, 250, 300, 40, 40);
 			home.infoIcon.AddComponent<Image>().sprite = Resources.Load<Sprite>("blank/infoIcon");
 			home.infoIcon.SetActive(false);
+			// The title logo, which the title button passes to HomeCtr.titleClick to shrink away.
+			UI<Image>("title", home.canvas, 0, 300, 400, 120).sprite = Resources.Load<Sprite>("blank/title");
 			var hud = UI<UIGpAndMedal>("gpAndMedal", home.canvas, 0, 440, 640, 40);
 			hud.gp = Number("gp", hud.gameObject, -150);
 			hud.medal = Number("medal", hud.gameObject, 150);
