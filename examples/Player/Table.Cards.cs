@@ -95,11 +95,8 @@ public static partial class Table
 			cw.skillAndSpe = UI("skillAndSpe", win, 0, -200, 600, 460);
 			cw.skillButton = new CardWindowSkillButton[10];
 			cw.speButton = new CardWindowSkillButton[10];
-			for (int i = 0; i < 10; i++)
-			{
-				cw.skillButton[i] = CardsSkillButton("skill" + i, cw.skillAndSpe, -150, 200 - 36 * i);
-				cw.speButton[i] = CardsSkillButton("spe" + i, cw.skillAndSpe, 150, 200 - 36 * i);
-			}
+			for (int i = 0; i < 10; i++) cw.skillButton[i] = CardsSkillButton("skill" + i, cw.skillAndSpe, -150, 200 - 36 * i);
+			for (int i = 0; i < 10; i++) cw.speButton[i] = CardsSkillButton("spe" + i, cw.skillAndSpe, 150, 200 - 36 * i);
 			cw.skillAndSpeDescription = UI<Text>("skillAndSpeDescription", cw.skillAndSpe, 0, -190, 560, 60);
 			cw.skillAndSpe.SetActive(false);
 			cw.eflvup = CardsEfLvUp(win);
@@ -150,7 +147,8 @@ public static partial class Table
 		tile.tag = "BoxCard";
 		ctr.baseCardRect = (RectTransform)tile.transform;
 		var bc = ctr.boxlistbcard = tile.AddComponent<BoxListBaseCard>();
-		bc.cardbase = CardsSprite("cardbase", tile).gameObject;
+		bc.cardbase = Child("cardbase", tile);
+		bc.cardbase.AddComponent<SpriteRenderer>();
 		bc.img = UI<Image>("img", tile, 0, 15, 120, 120);
 		bc.lvObject = UI("lvObject", tile, -35, -65, 70, 30);
 		bc.lv = UI<Text>("lv", bc.lvObject, 0, 0, 70, 30);
@@ -171,6 +169,7 @@ public static partial class Table
 	{
 		var n = UI<MyUIImageNum>(name, parent, x, 0, 300, 40);
 		n.baseImageGO = UI<Image>("base", n.gameObject, 0, 0, 14, 24).gameObject;
+		n.num = 0;
 		return n;
 	}
 
