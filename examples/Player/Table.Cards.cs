@@ -16,17 +16,19 @@ public static partial class Table
 			var g = Root<GachaCtr>("Gacha");
 			g.Box_base = UI<Image>("Box_base", g.gameObject, 0, 100, 300, 300).gameObject;
 			g.ButtonSet_gacha = UI("ButtonSet_gacha", g.gameObject, 0, -300, 640, 200);
-			UI<Image>("gacha", g.ButtonSet_gacha, -200, 0, 180, 80);
-			UI<Image>("rgacha", g.ButtonSet_gacha, 0, 0, 180, 80);
-			UI<Image>("return", g.ButtonSet_gacha, 200, 0, 180, 80);
+			Listen(UI<Button>("gacha", g.ButtonSet_gacha, -200, 0, 180, 80), g, "gachaClick");
+			Listen(UI<Button>("rgacha", g.ButtonSet_gacha, 0, 0, 180, 80), g, "rgachaClick");
+			Listen(UI<Button>("return", g.ButtonSet_gacha, 200, 0, 180, 80), g, "returnClick");
 			g.getCard = Child("getCard", g.gameObject);
 			g.getCard.AddComponent<SpriteRenderer>();
 			g.getCard.SetActive(false);
-			g.getCard_OK = UI<Image>("getCard_OK", g.gameObject, 0, -350, 200, 80).gameObject;
+			var ok = UI<Button>("getCard_OK", g.gameObject, 0, -350, 200, 80);
+			Listen(ok, g, "getCardOK");
+			g.getCard_OK = ok.gameObject;
 			g.getCard_OK.SetActive(false);
 			var hud = UI<UIGpAndMedal>("hud", g.gameObject, 0, 440, 640, 60);
-			hud.gp = CardsImageNum("gp", hud.gameObject, -150);
-			hud.medal = CardsImageNum("medal", hud.gameObject, 150);
+			hud.gp = Number("gp", hud.gameObject, -150);
+			hud.medal = Number("medal", hud.gameObject, 150);
 			return g.gameObject;
 		});
 
@@ -65,6 +67,7 @@ public static partial class Table
 			book.canvas = book.gameObject;
 			book.text_cardcomp = UI<Text>("text_cardcomp", book.gameObject, -200, 440, 200, 50);
 			book.boxctr = CardsBoxList(book.gameObject);
+			Listen(UI<Button>("back", book.gameObject, -240, -440, 140, 60), book, "backButton");
 			return book.gameObject;
 		});
 
@@ -73,6 +76,7 @@ public static partial class Table
 			var up = Root<CardUpCtr>("CardUp");
 			up.canvas = up.gameObject;
 			up.boxctr = CardsBoxList(up.gameObject);
+			Listen(UI<Button>("back", up.gameObject, -240, -440, 140, 60), up, "backButton");
 			return up.gameObject;
 		});
 
@@ -80,6 +84,7 @@ public static partial class Table
 		{
 			var cw = Root<CardWindow>("CardWindow");
 			var win = cw.window = UI<Image>("window", cw.gameObject, 0, 0, 600, 900).gameObject;
+			Listen(win.AddComponent<Button>(), cw, "clickAll");
 			cw.star = UI<UIStar>("star", win, 0, 400, 300, 40);
 			cw.star.stars = new Image[6];
 			for (int i = 0; i < 6; i++) cw.star.stars[i] = UI<Image>("star" + i, cw.star.gameObject, -125 + 50 * i, 0, 40, 40);
@@ -89,9 +94,9 @@ public static partial class Table
 			cw.para = UI("para", win, 0, -200, 600, 460);
 			cw.text_description = UI<Text>("text_description", cw.para, 0, 160, 560, 100);
 			cw.text_para = UI<Text>("text_para", cw.para, 0, 60, 560, 80);
-			cw.button_card = CardsLvButton("button_card", cw.para, -190, out cw.button_card_lv, out cw.button_card_num);
-			cw.button_pen = CardsLvButton("button_pen", cw.para, 0, out cw.button_pen_lv, out cw.button_pen_num);
-			cw.button_ao = CardsLvButton("button_ao", cw.para, 190, out cw.button_ao_lv, out cw.button_ao_num);
+			cw.button_card = CardsLvButton("button_card", cw.para, -190, cw, "clickLvup", out cw.button_card_lv, out cw.button_card_num);
+			cw.button_pen = CardsLvButton("button_pen", cw.para, 0, cw, "clickPenzo", out cw.button_pen_lv, out cw.button_pen_num);
+			cw.button_ao = CardsLvButton("button_ao", cw.para, 190, cw, "clickAo", out cw.button_ao_lv, out cw.button_ao_num);
 			cw.skillAndSpe = UI("skillAndSpe", win, 0, -200, 600, 460);
 			cw.skillButton = new CardWindowSkillButton[10];
 			cw.speButton = new CardWindowSkillButton[10];
@@ -120,6 +125,7 @@ public static partial class Table
 				s.button_per[i] = UI<Text>("per", s.button[i], 0, 20, 150, 40);
 				s.button_num[i] = UI<Text>("num", s.button[i], 0, -20, 150, 40);
 			}
+			Listen(UI<Button>("close", s.line, 0, -190, 200, 60), s, "clickClose");
 			s.eflvup = CardsEfLvUp(s.gameObject);
 			return s.gameObject;
 		});
@@ -139,6 +145,7 @@ public static partial class Table
 		var canvas = Canvas("canvas");
 		canvas.transform.SetParent(root.transform, false);
 		ctr.sortButtonOb = UI<Image>("sortButtonOb", canvas, 240, 440, 140, 50).gameObject;
+		Listen(ctr.sortButtonOb.AddComponent<Button>(), ctr, "sortClick");
 		ctr.sortButtonOb.tag = "BoxSortButton";
 		ctr.sortButton = UI<Text>("sortButton", ctr.sortButtonOb, 0, 0, 140, 50);
 		ctr.baseImg = UI<Image>("baseImg", canvas, 0, 380, 600, 180);
@@ -165,17 +172,11 @@ public static partial class Table
 		return sr;
 	}
 
-	static MyUIImageNum CardsImageNum(string name, GameObject parent, float x)
+	static GameObject CardsLvButton(string name, GameObject parent, float x, Component target, string method, out Text lv, out Text num)
 	{
-		var n = UI<MyUIImageNum>(name, parent, x, 0, 300, 40);
-		n.baseImageGO = UI<Image>("base", n.gameObject, 0, 0, 14, 24).gameObject;
-		n.num = 0;
-		return n;
-	}
-
-	static GameObject CardsLvButton(string name, GameObject parent, float x, out Text lv, out Text num)
-	{
-		var b = UI<Image>(name, parent, x, -120, 170, 110).gameObject;
+		var button = UI<Button>(name, parent, x, -120, 170, 110);
+		Listen(button, target, method);
+		var b = button.gameObject;
 		lv = UI<Text>("lv", b, 0, 20, 160, 40);
 		num = UI<Text>("num", b, 0, -20, 160, 40);
 		return b;
