@@ -107,7 +107,7 @@ public static partial class Table
 			var baseButton = UI("baseButton", bar, -272, 0, 90, 90);
 			var button = baseButton.AddComponent<SkillButton>();
 			button.image = baseButton.AddComponent<Image>();
-			baseButton.AddComponent<Button>();
+			Listen(baseButton.AddComponent<Button>(), button, "click");
 			button.skillbar = sb;
 			button.white = UI("white", baseButton, 0, 0, 90, 90);
 			button.white.SetActive(false);
@@ -149,11 +149,10 @@ public static partial class Table
 			});
 	}
 
-	/// <summary>A number drawn with image digits: the hidden template child must be named "base".</summary>
 	static MyUIImageNum BattleNum(string name, GameObject parent, float x, float y)
 	{
-		var n = UI<MyUIImageNum>(name, parent, x, y, 100, 24);
-		n.baseImageGO = UI<Image>("base", n.gameObject, 0, 0, 14, 24).gameObject;
+		var n = Number(name, parent, x);
+		n.transform.localPosition = new Vector3(x, y, 0);
 		return n;
 	}
 
