@@ -20,6 +20,7 @@ public static partial class Table
 			bar.button = g.AddComponent<Button>();
 			bar.text_name = UI<Text>("text_name", g, -150, 50, 280, 40);
 			bar.netearth = UI("netearth", g, 260, 50, 40, 40);
+			bar.netearth.AddComponent<Image>().sprite = Resources.Load<Sprite>("blank/netearth");
 			bar.face = new Image[3];
 			for (int i = 0; i < 3; i++) bar.face[i] = UI<Image>("face" + i, g, -200 + 130 * i, -15, 110, 110);
 			return g;

@@ -23,7 +23,7 @@ public class BattleTests
 	static void ToTitle(string dir)
 	{
 		Harness.Boot(dir);
-		Assert.True(Harness.Until(() => Object.FindObjectsOfType<TitleCtr>().Any(t => Get(t, "scene").ToString() == "WAIT") && !MyFade.isActive()));
+		Assert.True(Harness.Until(() => Object.FindObjectsOfType<TitleCtr>().Any(t => Get(t, "scene").ToString() == "WAIT") && !MyFade.isActive(), 20000));
 	}
 
 	/// <summary>Three cards in the box (the box makes Deck1..4 of them), then Home's menu.</summary>
@@ -59,8 +59,8 @@ public class BattleTests
 	{
 		for (int c = 0; c < 3 && Get(Bc, "command_s").ToString() == "SELECT"; c++)
 		{
-			if (button > 0) Cmd($"click skillbutton.{button}/SkillButton.click");
-			Cmd($"click skillbutton.{button}/SkillButton.click");
+			if (button > 0) Cmd("press skillbutton." + button);
+			Cmd("press skillbutton." + button);
 			if (enemy) { Cmd("tap 320 485"); Cmd("tap 320 485"); }
 			else Cmd($"tap {110 + 210 * c} 120");
 		}

@@ -83,7 +83,9 @@ public class DeckTests
 		Cmd("click HomeCtr.menuClick 2");
 		Edit(1, "Deck2", true, 2);
 		Assert.Equal(new[] { false, true, false, false }, gd.decks.Select(d => d.netdeck));
-		Assert.DoesNotContain("Deckbar(Clone)/netearth", Show().Split('\n').First(l => l.Contains("text_name = Deck1")));
+		var lines = Show().Split('\n').ToList();
+		Assert.EndsWith("face122", lines[lines.FindIndex(l => l.EndsWith("text_name = Deck1")) + 1]);
+		Assert.EndsWith("netearth", lines[lines.FindIndex(l => l.EndsWith("text_name = Deck2")) + 1]);
 		Cmd("click DeckCustom.clickBack");
 		Assert.True(Until(AtHome));
 		me = Online.Admin("/admin/state").GetProperty("users").EnumerateArray().Single(u => u.GetProperty("userid").GetString() == gd.userID);
