@@ -149,13 +149,16 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void PoisonTickTakesItsSkillsTargetMode()
+	public void PoisonTickTakesItsSkillsModeAndGuardTurnsEnd()
 	{
 		StartBattle();
 		Bs[2].badState = SkillDLab.BadState.POISON;
 		Turn(1, false, "BATTLE_ENDTASK");
 		Assert.Equal("BATTLE_ENDTASK", Scene);
 		Assert.Equal(Harness.Gd.lib_skill.get(20, 7), Bs[2].targetsG);
+		// A turn whose last actor guards ends (guard's shield text was off: no text came to tap).
+		for (int i = 0; i < 3; i++) Turn(1, false);
+		Assert.Equal("COMMAND", Scene);
 	}
 
 	[Fact]
