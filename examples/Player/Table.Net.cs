@@ -1,8 +1,6 @@
 // The host's part: the bug report board, the news window, the net battle and the ranking prefabs.
 // The net battle's deck bars are Prefabs/Home/Parts/Deckbar (the deck screens' part).
-using System;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Table
@@ -45,7 +43,9 @@ public static partial class Table
 			b.button_sumbit = UI<Button>("button_sumbit", b.ob_report, 200, -420, 160, 60);
 			var backReport = UI<Button>("button_back", b.ob_report, -200, -420, 160, 60);
 			b.ob_report.SetActive(false);
-			OnClicks(b, (back, "clickBack"), (backReport, "clickBack"), (b.button_sumbit, "clickReportSubmit"));
+			Listen(back, b, "clickBack");
+			Listen(backReport, b, "clickBack");
+			Listen(b.button_sumbit, b, "clickReportSubmit");
 			return b.gameObject;
 		});
 
@@ -78,7 +78,7 @@ public static partial class Table
 			n.match = UI("match", n.gameObject, 0, -40, 640, 860);
 			var back = UI<Button>("button_back", n.match, -240, -400, 140, 60);
 			n.match.SetActive(false);
-			OnClicks(n, (back, "clickBackMatch"));
+			Listen(back, n, "clickBackMatch");
 			return n.gameObject;
 		});
 
@@ -97,32 +97,9 @@ public static partial class Table
 			r.lineCtr.text_name = UI<Text>("text_name", r.line, 0, 0, 240, 40);
 			r.lineCtr.text_rp = UI<Text>("text_rp", r.line, 200, 0, 140, 40);
 			r.line.SetActive(false);
-			OnClicks(r, (UI<Button>("button_back", r.gameObject, -240, -440, 140, 60), "clickBack"));
+			Listen(UI<Button>("button_back", r.gameObject, -240, -440, 140, 60), r, "clickBack");
 			return r.gameObject;
 		});
 		Size("RankingLineCtr.icon", 4);
-	}
-
-	/// <summary>The OnClick entries a prefab keeps: each button calls the named public method of the target.</summary>
-	static void OnClicks(MonoBehaviour target, params (Button button, string method)[] calls)
-	{
-		var c = target.gameObject.AddComponent<PrefabOnClick>();
-		c.target = target;
-		c.buttons = Array.ConvertAll(calls, x => x.button);
-		c.methods = Array.ConvertAll(calls, x => x.method);
-	}
-}
-
-/// <summary>A prefab's persistent OnClick entries, set up when it starts (listeners themselves are not cloned).</summary>
-public class PrefabOnClick : MonoBehaviour
-{
-	public MonoBehaviour target;
-	public Button[] buttons;
-	public string[] methods;
-
-	void Start()
-	{
-		for (int i = 0; i < buttons.Length; i++)
-			buttons[i].onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, methods[i]));
 	}
 }

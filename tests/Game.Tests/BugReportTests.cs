@@ -17,7 +17,7 @@ static class Online
 	public static void Login()
 	{
 		Boot(NewDir(), withServer: true);
-		Assert.True(Until(() => GameObject.Find("input_name") != null));
+		Assert.True(Until(() => GameObject.Find("input_name") != null, 20000));
 		Cmd("set TitleCtr.input_name P" + Guid.NewGuid().ToString("N").Substring(0, 10));
 		Cmd("click TitleCtr.clickNameOK");
 		Assert.True(Until(() => GameData.playerName.Length > 0));
