@@ -81,7 +81,9 @@ public static class Harness
 	/// <summary>Runs frames until the condition holds; network replies arrive in real time.</summary>
 	public static bool Until(Func<bool> done, int maxFrames = 3000)
 	{
-		for (int i = 0; i < maxFrames; i++)
+		// Frames, and at least 30 s of real time for a cold server's first replies.
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		for (int i = 0; i < maxFrames || clock.Elapsed.TotalSeconds < 30; i++)
 		{
 			if (done()) return true;
 			Engine.Step();
