@@ -68,7 +68,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void NewYearBattleFromHomeWinsOnceAndEscapesHome()
+	public void NewYearBattleFromHomePaysOnceAndEndsHome()
 	{
 		var dir = Harness.NewDir();
 		ToHome(dir);
@@ -101,6 +101,14 @@ public class BattleTests
 		Bs[3].damage(Bs[3].c.para[(int)Character.Para.HP] - 1);
 		Turn(2, true);
 		Assert.Equal("NEWY_TEXT", Scene);
+		Assert.Equal(gp + 5, Harness.Gd.gp);
+		while (Scene != "COMMAND") Cmd("tap 320 300");
+		// A loss against the boss (the party left at 1 HP) returns Home too.
+		for (int i = 0; i < 3; i++) Bs[i].damage(Bs[i].c.para[(int)Character.Para.HP] - 1);
+		while (Scene == "COMMAND") Turn(1, false);
+		Assert.Equal("NEWY_TEXT", Scene);
+		Assert.True(Bs.Take(3).All(b => b.isDead()));
+		while (Application.loadedLevelName != "Home") Cmd("tap 320 300");
 		Assert.Equal(gp + 5, Harness.Gd.gp);
 		Assert.Empty(Engine.Errors);
 	}
