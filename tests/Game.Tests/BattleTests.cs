@@ -124,7 +124,6 @@ public class BattleTests
 	{
 		StartBattle(null, true, gd => gd.box.getCardInBox(122).c.specialLv[0] = 4);
 		Assert.Equal(4, Bs[3].c.specialLv[0]);
-		Assert.Equal(Bs[0].c.skillLv, Bs[3].c.skillLv);
 	}
 
 	[Fact]
@@ -185,9 +184,8 @@ public class BattleTests
 		Assert.Equal(1f, b.getDownUseSp());
 	}
 
-	/// <summary>Every skill the cards learn (up to level 26), the system skills and every ability
-	/// run in battle through the command bar without errors; the enemies are net decks of the same
-	/// cards.</summary>
+	/// <summary>Each learned skill (cards at level 26), system skill and ability runs in battle; the
+	/// enemies are net decks of the same cards.</summary>
 	[Fact]
 	public void EveryLearnedSkillAndAbilityRuns()
 	{

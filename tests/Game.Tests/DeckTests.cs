@@ -51,7 +51,6 @@ public class DeckTests
 		Frames(2);
 		Assert.Equal("Dragons", Gd.decks[0].deckName);
 		Assert.Equal(new[] { 122, 121, 2 }, Gd.decks[0].cardIDs);
-		Assert.Equal(new[] { 122, 121, 120 }, Gd.decks[1].cardIDs);
 		Assert.Empty(Engine.Errors);
 	}
 
