@@ -75,6 +75,8 @@ public class WindowTextCtr : MonoBehaviour
 	public void add (string str)
 	{
 		texts.Add (str);
+		// A queued line has not appeared yet.
+		appear = allappear = false;
 	}
 
 	public void add2 (string str)
@@ -143,7 +145,9 @@ public class WindowTextCtr : MonoBehaviour
 
 	private void setText ()
 	{
-		// The queue must not be empty here.
+		// The queue must not be empty here. A line waits while the full-window scroll runs.
+		if (full_on)
+			return;
 		setTextAndAnime (texts [0]);
 		texts.RemoveAt (0);
 		if (textP.Count == 4)

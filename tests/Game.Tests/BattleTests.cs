@@ -85,10 +85,13 @@ public class BattleTests
 		int dmg = (gd.lib_c.get(122, (int)CharaDLab.Para.POWER) - gd.lib_c.get(75, (int)CharaDLab.Para.GUARD) / 2) / 2;
 		Assert.Contains("こひつじは" + dmg + "ダメージ！", seen);
 		Assert.Contains(seen, s => s.StartsWith("ドラゴンパピーは") || s.StartsWith("見習い"));
+		// Each actor's line shows, also one that comes while the full window scrolls.
+		foreach (var b in Bs) Assert.Contains(seen, s => s.StartsWith(b.getName() + "の"));
 		Assert.Equal("NEWY_TEXT", Scene);
 		Assert.Equal(gp + 5, gd.gp);
 		while (Scene != "COMMAND") Cmd("tap 320 300");
-		Assert.Contains("バトルに勝利した！！", seen);
+		// One tap a text: the end texts queued after the last battle line show before the next stage.
+		Assert.Contains("はりきって行きましょう！", seen);
 		Turn(0, false);
 		Assert.Contains(GameData.playerName + "は逃げ出した！", seen);
 		while (Application.loadedLevelName != "Home") Cmd("tap 320 300");
@@ -109,6 +112,7 @@ public class BattleTests
 		Assert.Equal("NEWY_TEXT", Scene);
 		Assert.True(Bs.Take(3).All(b => b.isDead()));
 		while (Application.loadedLevelName != "Home") Cmd("tap 320 300");
+		Assert.Contains("カードを強化してまた挑戦してね！", seen);
 		Assert.Equal(gp + 5, Harness.Gd.gp);
 		Assert.Empty(Engine.Errors);
 	}

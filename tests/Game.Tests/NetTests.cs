@@ -45,6 +45,7 @@ public class NetTests
 		Assert.Equal(19, Gd.todayNetBattleNum);
 		var texts = Fight();
 		Assert.Contains(texts, t => t.EndsWith("に挑戦！！"));
+		Assert.Contains(texts, t => t.EndsWith("ｱﾝﾛｯｸ！"));                  // the end texts show before Home
 		Assert.Equal(3, Gd.sd.netBattleWinNum);                              // a win
 		Assert.True(Gd.unlockCard[1]);                                        // the third win
 		Assert.False(Gd.unlockCard[2]);
