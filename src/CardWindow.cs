@@ -456,6 +456,7 @@ public class CardWindow : MonoBehaviour
         if (lvup(1))
         {
             card.num--;
+            gd.save();
             upParaArea();
         }
     }
@@ -478,6 +479,7 @@ public class CardWindow : MonoBehaviour
             if (lvup(getLvPenzo(lib_c.get(cardID, 8))))
             {
                 cardpenzo.num--;
+                gd.save();
                 upParaArea();
             }
         }
@@ -499,13 +501,14 @@ public class CardWindow : MonoBehaviour
             if (lvup(getLvAo(lib_c.get(cardID, 8))))
             {
                 cardao.num--;
+                gd.save();
                 upParaArea();
             }
         }
     }
 
     /// <summary>
-    /// Levels up by num, saves, and reports any skills or abilities newly learned. It returns false
+    /// Levels up by num and reports any skills or abilities newly learned. It returns false
     /// only at the level cap, so the caller knows whether to spend a card.
     /// </summary>
     private bool lvup(int num)
@@ -518,9 +521,6 @@ public class CardWindow : MonoBehaviour
         gd.se("lvup");
         lvupID = cardID;
         card.c.lvup(num);
-        // The save runs before the caller decrements the spent card's count, so that decrement is
-        // written only by the next save.
-        gd.save();
         eflvup.play();
 
         //スキル、特能習得のチェック。

@@ -53,7 +53,6 @@ public class CardUpTests
 		Assert.Contains("window/text_name = 見習い魔法使い Lv2", Harness.Show());
 		Harness.Cmd("click CardWindow.clickAll");
 		Harness.Cmd("click CardWindow.clickAll");
-		Harness.Cmd("click CardUpCtr.backButton");
 		Assert.Empty(Engine.Errors);
 
 		Harness.Boot(dir);
