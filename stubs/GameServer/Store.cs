@@ -298,13 +298,15 @@ namespace GameServer
             }
         }
 
-        /// <summary>POST /admin/ban: userid, on (1 = ban, 0 = lift). A banned user gets {"id":2} to every request.</summary>
+        /// <summary>POST /admin/ban: userid, on (1 = ban, 0 = lift). A banned user gets {"id":2} to every request.
+        /// With report (1/0) it sets or lifts the report ban alone (ron=1; reports get {"id":3}).</summary>
         public Reply AdminBan(Form f)
         {
             lock (gate)
             {
                 if (!users.TryGetValue(f["userid"], out var u)) return Reply.Error(404);
-                u.Banned = !f.Int("on", out int on) || on != 0;
+                if (f.Int("report", out int rb)) u.ReportBan = rb != 0;
+                else u.Banned = !f.Int("on", out int on) || on != 0;
                 return Reply.Ok();
             }
         }
