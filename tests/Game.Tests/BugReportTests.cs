@@ -1,4 +1,4 @@
-// Issue 10: the bug report board and the news, against the server stand-in.
+// The bug report board and the news, against the server stand-in.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +21,7 @@ static class Online
 		Cmd("set TitleCtr.input_name P" + Guid.NewGuid().ToString("N").Substring(0, 10));
 		Cmd("click TitleCtr.clickNameOK");
 		Assert.True(Until(() => GameData.playerName.Length > 0));
-		Gd.sd.firstHelpSumi = true;   // the first-visit help is area A's prefab
+		Gd.sd.firstHelpSumi = true;
 		Cmd("click TitleCtr.titleClick");
 		Assert.True(Until(() => GameObject.Find("MyWindow(Clone)") != null));
 		Cmd("click MyWindowCtr.clickOK");

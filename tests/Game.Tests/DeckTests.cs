@@ -1,4 +1,4 @@
-// Issue 7: deck editing (Home menu 2) and the net deck sent to the server stand-in.
+// Deck editing (Home menu 2) and the net deck sent to the server stand-in.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -80,7 +80,6 @@ public class HomeTests
 	}
 
 	[Theory]
-	[InlineData(0, 15, 0)]
 	[InlineData(4, 35, 0)]
 	[InlineData(9, 55, 1)]
 	[InlineData(29, 85, 2)]

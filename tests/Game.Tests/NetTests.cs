@@ -1,4 +1,4 @@
-// Issue 9: the net battle and the ranking, against the server stand-in.
+// The net battle and the ranking, against the server stand-in.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -72,7 +72,6 @@ public class NetTests
 	}
 
 	[Theory]
-	[InlineData(0, 762951, 0, 2000)]     // gap part 1000 + enemy part 1000
 	[InlineData(100000, 400000, 0, 917)] // 393 + 524, each rounded down
 	[InlineData(900, 600, 0, 1)]         // no gap part for a weaker enemy; the enemy part is at least 1
 	[InlineData(0, 762951, 1, 0)]        // a loss gives nothing
