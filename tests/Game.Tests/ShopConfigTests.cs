@@ -23,7 +23,7 @@ public class ShopConfigTests
 		Assert.Equal("残念。それは暗号じゃないよ。", Exchange("monkeyyack"));
 		Assert.Equal("やったー！\nメダル１枚と交換だよ！", Exchange("サルダウキキ"));
 		Assert.Equal("その暗号は交換済みだよ。", Exchange("サルダウキキ"));
-		Assert.Equal("やったー！\n[ｶｰﾄﾞ]さまよう鎧と交換だよ！", Exchange("トアルロープレ"));
+		Assert.Equal("やったー！\n[ｶｰﾄﾞ]からっぽ甲冑と交換だよ！", Exchange("トアルロープレ"));
 		Assert.Equal((1, 4), (Harness.Gd.medal, Harness.Gd.box.box.Count));
 		Harness.Cmd("press button_back");
 
