@@ -551,7 +551,7 @@ public class BattleCharacter
 	// 使用SPで足りているか
 	public bool isUseSp(int x)
 	{
-		if(x >= c.para[(int)Character.Para.SP])return true;
+		if(c.para[(int)Character.Para.SP] >= x)return true;
 		return false;
 	}
 
@@ -705,7 +705,7 @@ public class BattleCharacter
 	/// <summary>
 	/// The reserved raises and drops land only on the turn the start countdown reaches 0. They are
 	/// then added on top of the current updown, with the same plus or minus 999999 clamp, and
-	/// updownTurn is replaced by the reserved duration.
+	/// updownTurn is replaced by the reserved duration; the reservation is then emptied.
 	/// </summary>
 	public bool upParaUpDownReserv()
 	{
@@ -719,6 +719,7 @@ public class BattleCharacter
 			for(int a=0; a<updown.GetLength(0); a++)
 			{
 				updown[a] += updownReserv[a];
+				updownReserv[a] = 0;
 				if(updown[a] > 999999)
 				{
 					updown[a] = 999999;
@@ -736,6 +737,10 @@ public class BattleCharacter
 	{
 		updownStartTurn = 0;
 		updownReservTurn = 0;
+		for(int a=0; a<updownReserv.GetLength(0); a++)
+		{
+			updownReserv[a] = 0;
+		}
 	}
 	
 	// 平均ステータス値取得

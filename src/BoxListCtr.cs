@@ -151,6 +151,7 @@ public class BoxListCtr : MonoBehaviour
 				//外部通信入ったら
 				if(gd.lib_c.get(cinfos[i].id,(int)CharaDLab.Para.TRADE) >= 1)
 				{
+					makeListSprite.Add(null);
 					continue;
 				}
 			}
@@ -176,7 +177,9 @@ public class BoxListCtr : MonoBehaviour
 			}
 		}else
 		{
+			Sort fsorg = gd.box_sort;
 			changeSort(Sort.RARE);//入れとく そうじゃないと起動する前にsortのリストを正しく表示できない
+			gd.box_sort = fsorg;// The album keeps the box's saved sort.
 		}
 	}
 
@@ -187,8 +190,8 @@ public class BoxListCtr : MonoBehaviour
 		//----------サムムネイルは一番以外 １個前のSpritePathを返す sprite
 		if(pos >0)
 		{
-			// Reuses the sprite of an earlier card with the same id; the index into makeListSprite
-			// only lines up when no cards were skipped before it.
+			// Reuses the sprite of an earlier card with the same id; a skipped card holds null in
+			// makeListSprite, so its index lines up with cinfos.
 			for(int i=0;i<pos;i++)
 			{
 				if(cinfos[i].id == cinfo.id)

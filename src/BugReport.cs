@@ -122,8 +122,8 @@ public class BugReport : MonoBehaviour {
 		}
 		
 		CGIctr.Result result = cgi.checkEnd();
-		// On a failed request the scene still returns to WAIT, and the cached list on screen is
-		// kept.
+		// On a failed request the scene still returns to WAIT, and the cached list, if any, is
+		// drawn.
 		if (result != CGIctr.Result.NONE) {
 			if (result == CGIctr.Result.OK) {
 				Json js = cgi.getDownData();
@@ -142,6 +142,10 @@ public class BugReport : MonoBehaviour {
 				// highlighted at once.
 				upReportData(js);
 				upBugListDisp(js);
+			} else if (w.isDFileMobile(BUGLIST_PATH)) {
+				upBugListDisp();
+			} else {
+				upReportList();
 			}
 			scene = BugReport.Scene.WAIT;
 		}
@@ -176,8 +180,8 @@ public class BugReport : MonoBehaviour {
 		//報告数でソートして表示
 		int[] reportMo = new int[line.Length];
 		int[] sort = new int[reportMo.Length];
-		// Each row needs nine tab-separated fields; index 7 is the sort key and 8 the count shown
-		// on the button.
+		// Each row needs nine tab-separated fields; index 8 is the count, the sort key and shown on
+		// the button.
 		string[,] data = new string[reportMo.Length, 9]; 
 		for (int i = 0; i < line.Length; i++) {
 			sort[i] = i;
@@ -185,7 +189,7 @@ public class BugReport : MonoBehaviour {
 			for (int k = 0; k < para.Length; k++) {
 				data[i,k] = para[k];
 			}
-			reportMo[i] = int.Parse(data[i,7]);
+			reportMo[i] = int.Parse(data[i,8]);
 		}
 		sort = w.sortSmall(sort, reportMo);
 		

@@ -102,11 +102,12 @@ public class CharaEf : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Frees the claim so the next shareOn instance to update takes over.
+	/// The owner frees the claim so the next shareOn instance to update takes over.
 	/// </summary>
 	void OnDisable ()
 	{
-		shareTask = false;
+		if (shareTaskMine)
+			shareTask = false;
 		shareTaskMine = false;
 	}
 }

@@ -99,9 +99,9 @@ public class DeckCustom : MonoBehaviour {
             if (decks[i].netdeck)
             {
                 // An online deck entry is sent when the online deck was edited or switched, or
-                // when no online deck index has been stored yet; only the first matching deck is
-                // sent.
-                if (decks[i].changeInDeckCustom || decks[i].changeNetInDeckCustom || gd.sd.netDeckIndex == -1)
+                // when the stored online deck index is not this deck; only the first matching deck
+                // is sent.
+                if (decks[i].changeInDeckCustom || decks[i].changeNetInDeckCustom || gd.sd.netDeckIndex != i)
                 {
                     gd.sd.netDeckIndex = i;
                     cgi.netbattleDeckEntry(gd.box.makeNetDeckStr(i), gd.box.getDeckTuyosa(i));

@@ -96,7 +96,7 @@ public class EnemyParaCtr : MonoBehaviour
 		else
 			return;
 		int tmp = 0;
-		if (bc.getPara (Character.Para.HP) < 0) {
+		if (bc.getPara (Character.Para.HP) < 1) {
 			tmp = 0;
 		} else
 			for (int i = 2; i < 6; i++) {

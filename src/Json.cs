@@ -30,7 +30,10 @@ public class Json {
 	}
 	public float getFloat(string key)
 	{
-		// Casts through long, so only whole-number JSON values work here.
+		// Whole-number JSON values are read through long.
+		if (data[key].IsDouble) {
+			return (float)(double)data[key];
+		}
 		return (long)data[key];
 	}
 	

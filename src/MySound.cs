@@ -155,7 +155,7 @@ public class MySound : MonoBehaviour
 
     public void se(string path)
     {
-        // This overload plays even while muted.
+        if (soundOff) return;
         audioSe.PlayOneShot((AudioClip)w.loadR(path));
     }
     #endregion

@@ -128,7 +128,7 @@ public class MyUIImageNum : MonoBehaviour
         {
             // Right alignment shifts by the number of missing digits, e.g. "42" with digit 5
             // shifts 3 widths; zero padding already fills every place.
-            sideShift += (digit - s.Length) * w;
+            sideShift += (digit - s.Length) * w * 1000 * baseImageRectTrans.localScale.x;
         }
         for (int i = 0; i < s.Length; i++)
         {
@@ -138,8 +138,7 @@ public class MyUIImageNum : MonoBehaviour
             go.transform.parent = trans;
             //座標を引き継ぐ
             basePos = baseImageRectTrans.localPosition;
-            // The per-digit step scales w by 1000 and the template's x scale, and the shift is
-            // added without that scaling.
+            // The per-digit step, and the shift with it, scale w by 1000 and the template's x scale.
             go.GetComponent<RectTransform>().localPosition = new Vector3(basePos.x + (sideShift+w * 1000 * baseImageRectTrans.localScale.x * i), basePos.y, basePos.z);
             go.GetComponent<RectTransform>().localScale = baseImageRectTrans.localScale;
 

@@ -170,7 +170,7 @@ public class Ranking : MonoBehaviour {
 			int odds = (int)(0.003f * (1000-myrank));
 			if(odds < 1){odds = 1;}
 			if(w.kakuritu(odds)){
-				medal = 1;
+				medal += 1;
 				medalget_lucky = true;
 			}
 		}

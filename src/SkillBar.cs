@@ -40,7 +40,7 @@ public class SkillBar : MonoBehaviour
 		// Stops scrolling left past the last button; buttons are 95 apart, so 4 skills give -320 -
 		// 285 = -605.
 		if (barimage.localPosition.x <= -320 - ((skillMax - 1) * 95)) {
-			barimage.localPosition = new Vector3 (-320 - ((skillMax - 1) * 95), barimage.position.y, barimage.position.z);
+			barimage.localPosition = new Vector3 (-320 - ((skillMax - 1) * 95), barimage.localPosition.y, barimage.localPosition.z);
 		}
 	}
 

@@ -11,6 +11,7 @@ public class Star : MonoBehaviour {
 	private float timeC;
 	private int numC = 0;
 	private bool end = false;
+	private float starW;
 
 	public void init(int num) {
 		init (num, onetime);
@@ -23,6 +24,8 @@ public class Star : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		w = gameObject.AddComponent<MyWork> ();
+		// The width is read while the template is active; a hidden renderer has empty bounds.
+		starW = baseObject.GetComponent<Renderer> ().bounds.size.x;
 		baseObject.SetActive (false);
 
 		make ();
@@ -56,7 +59,7 @@ public class Star : MonoBehaviour {
 		ob.transform.parent = transform;
 		// Each star is placed 0.75 of a star width to the right of the previous one, so
 		// neighbouring stars overlap.
-		ob.transform.localPosition = new Vector3 (baseObject.GetComponent<Renderer> ().bounds.size.x * 0.75f * numC, 0f, 0f);
+		ob.transform.localPosition = new Vector3 (starW * 0.75f * numC, 0f, 0f);
 		ob.SetActive (true);
 
 		numC++;

@@ -27,7 +27,7 @@ namespace GameServer
 
     public sealed class Bug
     {
-        public int Id, State, Count;   // State: START..FIX = 0..4 (the client's sort key)
+        public int Id, State, Count;   // State: START..FIX = 0..4; the client sorts by Count
         public string Title, Text, Comment, TitleEn, TextEn, CommentEn;
         public string Row => string.Join('\t', Id, Title, Text, Comment, TitleEn, TextEn, CommentEn, State, Count);
     }

@@ -29,7 +29,8 @@ namespace UnityEngine
 		public int sortingOrder;
 		Material m_material;
 		public Material material { get { return m_material ?? (m_material = new Material()); } set { m_material = value; } }
-		public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
+		// Empty while the renderer is disabled or its object inactive.
+		public Bounds bounds => enabled && gameObject.activeInHierarchy ? new Bounds(transform.position, transform.lossyScale) : new Bounds(Vector3.zero, Vector3.zero);
 	}
 
 	public class SpriteRenderer : Renderer

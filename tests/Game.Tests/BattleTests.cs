@@ -186,6 +186,25 @@ public class BattleTests
 		Assert.Equal(0.5f, b.getDownUseSp());
 		b.upAllTask();
 		Assert.Equal(1f, b.getDownUseSp());
+		// A reserved raise lands at its start turn; the next reservation starts from nothing.
+		b.setParaUpDownReserv(10, BattleCharacter.Para.POWER, 3, 1);
+		b.upAllTask();
+		int up = b.updown[(int)BattleCharacter.Para.POWER];
+		b.setParaUpDownReserv(10, BattleCharacter.Para.POWER, 3, 1);
+		b.upAllTask();
+		Assert.Equal(up + 10, b.updown[(int)BattleCharacter.Para.POWER]);
+	}
+
+	[Fact]
+	public void SkillBarScrolledPastItsEndStaysInItsRow()
+	{
+		StartBattle();
+		var bar = Bc.skillbar.barimage;
+		var pos = bar.localPosition;
+		bar.localPosition = new Vector3(-5000, pos.y, pos.z);
+		Harness.Frames(1);
+		Assert.True(bar.localPosition.x > -5000);
+		Assert.Equal((pos.y, pos.z), (bar.localPosition.y, bar.localPosition.z));
 	}
 
 	/// <summary>Each learned skill (cards at level 26), system skill and ability runs in battle; the

@@ -57,13 +57,13 @@ public class BugReportTests
 		Cmd("click HomeCtr.menuClick 21");
 		Assert.True(Until(Listed));
 		var shown = Show();
-		// Sorted by the state key (0, 2, 4); the button shows the report count.
+		// Sorted by the report count (3, 5, 12), which the button shows.
 		var titles = shown.Split('\n').Where(l => l.Contains("bugline/text_title")).ToArray();
-		Assert.Equal(new[] { "ガチャの演出が止まることがある", "ランキングの表示がずれる", "英語表示で一部が日本語のまま" }, titles.Select(l => l.Split(" = ")[1]));
+		Assert.Equal(new[] { "英語表示で一部が日本語のまま", "ランキングの表示がずれる", "ガチャの演出が止まることがある" }, titles.Select(l => l.Split(" = ")[1]));
 		Assert.Contains("bugline/button_hokoku/text_button = 報告数\\n12", shown);
 
 		Cmd("press button_hokoku 1");
-		Assert.True(Until(() => Gd.sd.bugReport_hokokuzumi.Contains(1)));
+		Assert.True(Until(() => Gd.sd.bugReport_hokokuzumi.Contains(3)));
 		Assert.False(GameObject.Find("button_hokoku").GetComponent<UnityEngine.UI.Button>().interactable);
 
 		Cmd("press reportline");                       // the "new report" row

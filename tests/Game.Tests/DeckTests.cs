@@ -91,6 +91,19 @@ public class DeckTests
 		Assert.Equal(gd.box.makeNetDeckStr(1), me.GetProperty("deck").GetString());
 		Assert.Contains(";2,1,", me.GetProperty("deck").GetString());
 		Assert.Equal(1, gd.sd.netDeckIndex);
+
+		// The flag taken off in one visit and put on Deck3 in a later one: Deck3 is sent.
+		Cmd("click HomeCtr.menuClick 2");
+		Edit(1, "Deck2", false);
+		Cmd("click DeckCustom.clickBack");
+		Assert.True(Until(AtHome));
+		Cmd("click HomeCtr.menuClick 2");
+		Edit(2, "Deck3", true);
+		Cmd("click DeckCustom.clickBack");
+		Assert.True(Until(AtHome));
+		me = Online.Admin("/admin/state").GetProperty("users").EnumerateArray().Single(u => u.GetProperty("userid").GetString() == gd.userID);
+		Assert.Equal(gd.box.makeNetDeckStr(2), me.GetProperty("deck").GetString());
+		Assert.Equal(2, gd.sd.netDeckIndex);
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -37,6 +37,9 @@ public class GachaTests
 			Assert.Contains("Gacha(Clone)/getCard = img/chara/c" + id, shown);
 			Assert.Contains("new(Clone) = blank/new", shown);
 			Assert.Equal(Harness.Gd.lib_c.get(id, 8), Harness.Show().Split('\n').Count(l => l.StartsWith("stars(Clone)/star(Clone)")));
+			// The stars stand in a row.
+			var stars = Harness.Newest<Star>().transform.Cast<Transform>().Where(t => t.gameObject.activeSelf);
+			Assert.Equal(Harness.Gd.lib_c.get(id, 8), stars.Select(t => t.localPosition.x).Distinct().Count());
 			Harness.Cmd("click GachaCtr.getCardOK");
 		}
 		Assert.Equal(gp - 3, Harness.Gd.gp);
