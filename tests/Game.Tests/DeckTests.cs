@@ -8,6 +8,9 @@ public class DeckTests
 {
 	static bool AtHome() => Object.FindObjectsOfType<HomeCtr>().Any(h => typeof(HomeCtr).GetField("scene", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(h).ToString() == "WAIT");
 
+	/// <summary>This player's row in the server stand-in's state.</summary>
+	static System.Text.Json.JsonElement Me() => Online.Admin("/admin/state").GetProperty("users").EnumerateArray().Single(u => u.GetProperty("userid").GetString() == Gd.userID);
+
 	static BoxListBaseCard[] Tiles() => Object.FindObjectsOfType<BoxListBaseCard>().Where(c => c.gameObject.activeSelf).ToArray();
 
 	/// <summary>Taps slot 2 of the open deck, then the card's tile in the BoxList (DECK mode).</summary>
@@ -65,7 +68,7 @@ public class DeckTests
 		Edit(0, "Deck1", true);
 		Cmd("click DeckCustom.clickBack");
 		Assert.True(Until(AtHome));
-		var me = Online.Admin("/admin/state").GetProperty("users").EnumerateArray().Single(u => u.GetProperty("userid").GetString() == gd.userID);
+		var me = Me();
 		var deck = me.GetProperty("deck").GetString();
 		// Per card: id, lv, 20 (skill, lv) pairs, 10 (ability, lv) pairs, then ';'.
 		var parts = deck.Split(';');
@@ -87,7 +90,7 @@ public class DeckTests
 		Assert.EndsWith("netearth", lines[lines.FindIndex(l => l.EndsWith("text_name = Deck2")) + 1]);
 		Cmd("click DeckCustom.clickBack");
 		Assert.True(Until(AtHome));
-		me = Online.Admin("/admin/state").GetProperty("users").EnumerateArray().Single(u => u.GetProperty("userid").GetString() == gd.userID);
+		me = Me();
 		Assert.Equal(gd.box.makeNetDeckStr(1), me.GetProperty("deck").GetString());
 		Assert.Contains(";2,1,", me.GetProperty("deck").GetString());
 		Assert.Equal(1, gd.sd.netDeckIndex);
@@ -101,7 +104,7 @@ public class DeckTests
 		Edit(2, "Deck3", true);
 		Cmd("click DeckCustom.clickBack");
 		Assert.True(Until(AtHome));
-		me = Online.Admin("/admin/state").GetProperty("users").EnumerateArray().Single(u => u.GetProperty("userid").GetString() == gd.userID);
+		me = Me();
 		Assert.Equal(gd.box.makeNetDeckStr(2), me.GetProperty("deck").GetString());
 		Assert.Equal(2, gd.sd.netDeckIndex);
 		Assert.Empty(Engine.Errors);
