@@ -535,7 +535,7 @@ public class BattleCharacter
 	// 使用SPを減らすを加味したSPを返す
 	public int getUseSpDownApply(int skillidd)
 	{
-		int a = lib_skill.get(skillidd,9);
+		int a = lib_skill.get(skillidd,(int)SkillDLab.Para.SP);
 		float b = getDownUseSp();
 		if(b == 1f)
 		{
@@ -1119,7 +1119,7 @@ public class BattleCharacter
 			
 			for(int a=2; a<8; a++)
 			{
-				updown[a] += lib_c.get(c.id,19+a);
+				updown[a] += lib_c.get(c.id,(int)CharaDLab.Para.UPHP+a);
 			}
 			return true;
 		}

@@ -648,13 +648,13 @@ public class BattleCtr : MonoBehaviour
                     continue;
                 }
                 //限定スキルの所持数
-                if (lib_skill.get(id, 15) > 0 && BCharas[command_order].c.skillItemNum[i] <= 0)
+                if (lib_skill.get(id, (int)SkillDLab.Para.ITEMNUM) > 0 && BCharas[command_order].c.skillItemNum[i] <= 0)
                 {
                     continue;
                 }
 
                 // Column 13 names a special that must be active before the skill appears.
-                int spcon = lib_skill.get(id, 13);
+                int spcon = lib_skill.get(id, (int)SkillDLab.Para.SPECIAL);
                 if (spcon > 0)
                 {
                     if (!BCharas[command_order].c.specialOn[BCharas[command_order].searchMySpecialIndex(spcon)])
@@ -669,7 +669,7 @@ public class BattleCtr : MonoBehaviour
                 {
                     continue;
                 }
-                if (BCharas[command_order].isUseSpDownApply(lib_skill.get(id, 9)))
+                if (BCharas[command_order].isUseSpDownApply(lib_skill.get(id, (int)SkillDLab.Para.SP)))
                 {
                 }
                 else
@@ -773,8 +773,8 @@ public class BattleCtr : MonoBehaviour
 
         // Skill column 7 is the target mode: 1/2 all opponents, 4/5 own side, 6 everyone, 7 self,
         // 8 no pick. 0 and 3 wait for a tapped single target. Column 8 allows dead targets.
-        commandTargetSelect_mode = lib_skill.get(skillid, 7);
-        if (lib_skill.get(skillid, 8) == 1)
+        commandTargetSelect_mode = lib_skill.get(skillid, (int)SkillDLab.Para.TARGET);
+        if (lib_skill.get(skillid, (int)SkillDLab.Para.TARGETDEAD) == 1)
         {
             commandTargetSelect_mode_dead = true;
         }
@@ -983,8 +983,8 @@ public class BattleCtr : MonoBehaviour
     {
         BCharas[charaindex].setActiveSkill(skillid);
         BCharas[charaindex].setActiveSkillSp(skillid);
-        BCharas[charaindex].setTarget(targetss, lib_skill.get(skillid, 7));
-        BCharas[charaindex].makeSkillNeedTurn(lib_skill.get(skillid, 11), lib_skill.get(skillid, 12) == 1, skillid);
+        BCharas[charaindex].setTarget(targetss, lib_skill.get(skillid, (int)SkillDLab.Para.TARGET));
+        BCharas[charaindex].makeSkillNeedTurn(lib_skill.get(skillid, (int)SkillDLab.Para.TURN), lib_skill.get(skillid, (int)SkillDLab.Para.SPELL) == 1, skillid);
     }
 
     /// <summary>
@@ -1015,11 +1015,11 @@ public class BattleCtr : MonoBehaviour
                     continue;
                 }
                 //限定スキルの所持数
-                if (lib_skill.get(id, 15) > 0 && bc.c.skillItemNum[j] <= 0)
+                if (lib_skill.get(id, (int)SkillDLab.Para.ITEMNUM) > 0 && bc.c.skillItemNum[j] <= 0)
                 {
                     continue;
                 }
-                int spcon = lib_skill.get(id, 13);
+                int spcon = lib_skill.get(id, (int)SkillDLab.Para.SPECIAL);
                 if (spcon > 0)
                 {
                     if (!bc.c.specialOn[bc.searchMySpecialIndex(spcon)])
@@ -1034,7 +1034,7 @@ public class BattleCtr : MonoBehaviour
                 {
                     continue;
                 }
-                if (bc.isUseSpDownApply(lib_skill.get(id, 9)))
+                if (bc.isUseSpDownApply(lib_skill.get(id, (int)SkillDLab.Para.SP)))
                 {
                 }
                 else
@@ -1047,7 +1047,7 @@ public class BattleCtr : MonoBehaviour
 
             int sid = bc.getActiveSkill();
             bc.setActiveSkillSp(sid);
-            bc.makeSkillNeedTurn(lib_skill.get(sid, 11), lib_skill.get(sid, 12) == 1, sid);
+            bc.makeSkillNeedTurn(lib_skill.get(sid, (int)SkillDLab.Para.TURN), lib_skill.get(sid, (int)SkillDLab.Para.SPELL) == 1, sid);
         }
         //バトルメインシーンにうつる
         changeScene(Scene.BATTLE_ORDER);
@@ -1071,7 +1071,7 @@ public class BattleCtr : MonoBehaviour
         if (!w.kakuritu(suppressProbability))
         {
             useSkill = ids[w.random(ids.Length)];
-            SkillDLab.Target ta = (SkillDLab.Target)lib_skill.get(useSkill, 7);
+            SkillDLab.Target ta = (SkillDLab.Target)lib_skill.get(useSkill, (int)SkillDLab.Para.TARGET);
 
             bc.setTarget(makeBoolTargets(ta, index), (int)ta);
 
@@ -1089,7 +1089,7 @@ public class BattleCtr : MonoBehaviour
             for (int i = partyNum; i < partyNum + enemyNum; i++)
             {
                 //死人には回復しない
-                if (BCharas[i].isDead() && lib_skill.get(useSkill, 8) == 0)
+                if (BCharas[i].isDead() && lib_skill.get(useSkill, (int)SkillDLab.Para.TARGETDEAD) == 0)
                 {
                     continue;
                 }
@@ -1284,7 +1284,7 @@ public class BattleCtr : MonoBehaviour
             if (w.kakuritu(50))
             {
                 useSkill = AIenemy_getPrioritySkill(rstrongBstate);
-                SkillDLab.Target ta = (SkillDLab.Target)lib_skill.get(useSkill, 7);
+                SkillDLab.Target ta = (SkillDLab.Target)lib_skill.get(useSkill, (int)SkillDLab.Para.TARGET);
                 bc.setTarget(makeBoolTargets(ta, index), (int)ta);
                 return useSkill;
             }
@@ -1311,7 +1311,7 @@ public class BattleCtr : MonoBehaviour
 
     int AIenemy_taskEnd(int skillid, int targetSingle, BattleCharacter bc, int bcIndex)
     {
-        SkillDLab.Target ta = (SkillDLab.Target)lib_skill.get(skillid, 7);
+        SkillDLab.Target ta = (SkillDLab.Target)lib_skill.get(skillid, (int)SkillDLab.Para.TARGET);
         // Only single-target skills use the chosen index; every other mode builds its targets from
         // the mode.
         if (ta == SkillDLab.Target.PARTY)
@@ -1335,7 +1335,7 @@ public class BattleCtr : MonoBehaviour
     void AIenemy_setTargetAll(BattleCharacter bc, int skillid, int index)
     {
 
-        SkillDLab.Target ta = (SkillDLab.Target)lib_skill.get(skillid, 7);
+        SkillDLab.Target ta = (SkillDLab.Target)lib_skill.get(skillid, (int)SkillDLab.Para.TARGET);
         bc.setTarget(makeBoolTargets(ta, index), (int)ta);
     }
     int[] AIenemy_getGroupSkills(int[] ids, int group)
@@ -1343,7 +1343,7 @@ public class BattleCtr : MonoBehaviour
         List<int> ret = new List<int>();
         foreach (int id in ids)
         {
-            if (group == lib_skill.get(id, 24))
+            if (group == lib_skill.get(id, (int)SkillDLab.Para.AIGROUP))
             {
                 ret.Add(id);
             }
@@ -1417,7 +1417,7 @@ public class BattleCtr : MonoBehaviour
             }
 
             int skillID = BCharas[ordergetID[count]].getActiveSkill();
-            if (lib_skill.get(skillID, 21) == 1)
+            if (lib_skill.get(skillID, (int)SkillDLab.Para.GUARD) == 1)
             {
                 actionOrder.Add(ordergetID[count]);
                 ordergetID.RemoveAt(count);
@@ -1489,7 +1489,7 @@ public class BattleCtr : MonoBehaviour
 
         skillScript_nowMode = SkillScript.Mode.SKILL;
 
-        skillScript = new SkillScript(lib_skill.getS(BCharas[actionOrder[actionOrderIndex]].getActiveSkill(), 20));
+        skillScript = new SkillScript(lib_skill.getS(BCharas[actionOrder[actionOrderIndex]].getActiveSkill(), (int)SkillDLab.Para.SCRIPT));
         skillScript_nowSkillLv = BCharas[actionOrder[actionOrderIndex]].getActiveSkillLv();
 
         skillScriptIndex = 0;
@@ -2098,7 +2098,7 @@ public class BattleCtr : MonoBehaviour
                             //ステートによる威力増加
                             bc = my.getSkillUpValue(bc);
                             //威力ステート
-                            if (lib_skill.get(useskillid, 14) == 1)
+                            if (lib_skill.get(useskillid, (int)SkillDLab.Para.ITEMSKILL) == 1)
                             {
                                 bc = my.getItemSkillUpValue(bc);
                             }
@@ -2412,7 +2412,7 @@ public class BattleCtr : MonoBehaviour
                             {
                                 plusup = tt.getSkillUpToMeValue(plusup);
                             }
-                            if (lib_skill.get(useskillid, 14) == 1)
+                            if (lib_skill.get(useskillid, (int)SkillDLab.Para.ITEMSKILL) == 1)
                             {
                                 plusup = my.getItemSkillUpValue(plusup);
                                 if (plusup > 0)
@@ -2565,7 +2565,7 @@ public class BattleCtr : MonoBehaviour
                     BattleCharacter my = BCharas[myBcharaIndex];
                     int tage = bctargets[i].targetIndex;
                     bool tagedead = bctargets[i].dead;
-                    bool mujic = lib_skill.get(my.getActiveSkill(), 12) == 1;
+                    bool mujic = lib_skill.get(my.getActiveSkill(), (int)SkillDLab.Para.SPELL) == 1;
                     BattleCharacter tt = BCharas[tage];
 
                     //死亡してい敵にターゲットを合わせているなら無視
@@ -2599,7 +2599,7 @@ public class BattleCtr : MonoBehaviour
                     {
                         hp = tt.getSkillUpToMeValue(hp);
                     }
-                    if (lib_skill.get(useskillid, 14) == 1)
+                    if (lib_skill.get(useskillid, (int)SkillDLab.Para.ITEMSKILL) == 1)
                     {
                         hp = my.getItemSkillUpValue(hp);
                         if (hp > 0)
@@ -2624,7 +2624,7 @@ public class BattleCtr : MonoBehaviour
                     BattleCharacter my = BCharas[myBcharaIndex];
                     int tage = bctargets[i].targetIndex;
                     bool tagedead = bctargets[i].dead;
-                    bool mujic = lib_skill.get(my.getActiveSkill(), 12) == 1;
+                    bool mujic = lib_skill.get(my.getActiveSkill(), (int)SkillDLab.Para.SPELL) == 1;
                     BattleCharacter tt = BCharas[tage];
 
                     //死亡してい敵にターゲットを合わせているなら無視
@@ -2648,7 +2648,7 @@ public class BattleCtr : MonoBehaviour
                     {
                         sp = tt.getSkillUpToMeValue(sp);
                     }
-                    if (lib_skill.get(useskillid, 14) == 1)
+                    if (lib_skill.get(useskillid, (int)SkillDLab.Para.ITEMSKILL) == 1)
                     {
                         sp = my.getItemSkillUpValue(sp);
                         if (sp > 0)
@@ -2674,7 +2674,7 @@ public class BattleCtr : MonoBehaviour
                     BattleCharacter my = BCharas[myBcharaIndex];
                     int tage = bctargets[i].targetIndex;
                     bool tagedead = bctargets[i].dead;
-                    bool mujic = lib_skill.get(my.getActiveSkill(), 12) == 1;
+                    bool mujic = lib_skill.get(my.getActiveSkill(), (int)SkillDLab.Para.SPELL) == 1;
                     BattleCharacter tt = BCharas[tage];
                     // Resurrection skips the dead-target filter. A living target is instead topped
                     // up to full max HP.
@@ -2701,7 +2701,7 @@ public class BattleCtr : MonoBehaviour
                     {
                         hp = tt.getSkillUpToMeValue(hp);
                     }
-                    if (lib_skill.get(useskillid, 14) == 1)
+                    if (lib_skill.get(useskillid, (int)SkillDLab.Para.ITEMSKILL) == 1)
                     {
                         hp = my.getItemSkillUpValue(hp);
                         if (hp > 0)
@@ -2717,7 +2717,7 @@ public class BattleCtr : MonoBehaviour
                         sp = tt.getSkillUpToMeValue(sp);
                     }
 
-                    if (lib_skill.get(useskillid, 14) == 1)
+                    if (lib_skill.get(useskillid, (int)SkillDLab.Para.ITEMSKILL) == 1)
                     {
                         sp = my.getItemSkillUpValue(sp);
                         if (sp > 0)
@@ -3432,13 +3432,13 @@ public class BattleCtr : MonoBehaviour
                         // Character column 69 holds the stealable skill id, where 0 means nothing
                         // to steal. Column 70 is the base steal chance. Each target can be stolen
                         // from once.
-                        if (lib_c.get(tt.c.id, 69) == 0)
+                        if (lib_c.get(tt.c.id, (int)CharaDLab.Para.STEELITEM) == 0)
                         {
                             alreadytestole = true;
                         }
                         if (!alreadytestole && w.kakuritu(lib_c.get(tt.c.id, 70) + int.Parse(cd.para[0]) + comm.para.getSkillLvValueUp(useskillLv)))
                         {
-                            id = lib_c.get(tt.c.id, 69);
+                            id = lib_c.get(tt.c.id, (int)CharaDLab.Para.STEELITEM);
                             tt.setStolen();
 
                             if (id == 1200)
@@ -3467,7 +3467,7 @@ public class BattleCtr : MonoBehaviour
                             {
                                 if (!comm.para.textoff)
                                 {
-                                    addText(lib_skill.getS(id, 1) + "を盗んだ！！", "Stolen a " + lib_skill.getS(id, 3) + "!!");
+                                    addText(lib_skill.getS(id, (int)SkillDLab.Para.NAME) + "を盗んだ！！", "Stolen a " + lib_skill.getS(id, (int)SkillDLab.Para.NAMEEN) + "!!");
                                 }
                                 if (!my.addItemSkill(id, 1))
                                 {
@@ -3558,7 +3558,7 @@ public class BattleCtr : MonoBehaviour
                         {
                             if (!comm.para.textoff)
                             {
-                                addText(lib_skill.getS(id, 1) + "を錬金した！！", "Made a " + lib_skill.getS(id, 3) + "!");
+                                addText(lib_skill.getS(id, (int)SkillDLab.Para.NAME) + "を錬金した！！", "Made a " + lib_skill.getS(id, (int)SkillDLab.Para.NAMEEN) + "!");
                             }
                             if (!my.addItemSkill(id, 1))
                             {
@@ -4075,7 +4075,7 @@ public class BattleCtr : MonoBehaviour
             {
                 text = text.Replace("[targetname]", targetchara.getName());
             }
-            text = text.Replace("[skillname]", lib_skill.getS(useskillid, 1));
+            text = text.Replace("[skillname]", lib_skill.getS(useskillid, (int)SkillDLab.Para.NAME));
         }
         else
         {
@@ -4084,7 +4084,7 @@ public class BattleCtr : MonoBehaviour
             {
                 text = text.Replace("[targetname]", targetchara.getNameEnglish());
             }
-            text = text.Replace("[skillname]", lib_skill.getS(useskillid, 3));
+            text = text.Replace("[skillname]", lib_skill.getS(useskillid, (int)SkillDLab.Para.NAMEEN));
         }
 
         text = text.Replace("[playername]", GameData.playerName);
@@ -4183,7 +4183,7 @@ public class BattleCtr : MonoBehaviour
                 break;
             case "ProbabilityRare":
                 {
-                    int r = lib_c.get(BCharas[bc].c.id, 8);
+                    int r = lib_c.get(BCharas[bc].c.id, (int)CharaDLab.Para.RARE);
                     int range = getEnemyMaxRare(bc) - r;
                     if (range < 0)
                     {
@@ -4414,7 +4414,7 @@ public class BattleCtr : MonoBehaviour
                         bool cou = true;
                         for (int k = 0; k < partyNum; k++)
                         {
-                            if (P[j] != lib_c.get(BCharas[k].c.id, 67))
+                            if (P[j] != lib_c.get(BCharas[k].c.id, (int)CharaDLab.Para.TYPE))
                             {
                                 cou = false;
                                 break;
@@ -4438,7 +4438,7 @@ public class BattleCtr : MonoBehaviour
                         bool cou = true;
                         for (int k = partyNum; k < partyNum + enemyNum; k++)
                         {
-                            if (P[j] != lib_c.get(BCharas[k].c.id, 67))
+                            if (P[j] != lib_c.get(BCharas[k].c.id, (int)CharaDLab.Para.TYPE))
                             {
                                 cou = false;
                                 break;
@@ -4538,7 +4538,7 @@ public class BattleCtr : MonoBehaviour
                 break;
             case "InnerProbabilityRare":
                 {
-                    int r = lib_c.get(BCharas[bc].c.id, 8);
+                    int r = lib_c.get(BCharas[bc].c.id, (int)CharaDLab.Para.RARE);
                     int range = getEnemyMaxRare(bc) - r;
                     if (range < 0)
                     {
@@ -4735,7 +4735,7 @@ public class BattleCtr : MonoBehaviour
         int maxrare = 0;
         for (int i = startc; i < endc; i++)
         {
-            int rare = lib_c.get(BCharas[i].c.id, 8);
+            int rare = lib_c.get(BCharas[i].c.id, (int)CharaDLab.Para.RARE);
             if (rare > maxrare)
             {
                 maxrare = rare;
@@ -4752,7 +4752,7 @@ public class BattleCtr : MonoBehaviour
         bool per = true;
         if (cp.isTarget_type > 0)
         {
-            if (lib_c.get(BCharas[tage].c.id, 67) == cp.isTarget_type)
+            if (lib_c.get(BCharas[tage].c.id, (int)CharaDLab.Para.TYPE) == cp.isTarget_type)
             {
                 per = true;
             }
@@ -4876,7 +4876,7 @@ public class BattleCtr : MonoBehaviour
         }
         if (cpara.valueRare)
         {
-            int r = lib_c.get(BCharas[mybcharaindex].c.id, 8);
+            int r = lib_c.get(BCharas[mybcharaindex].c.id, (int)CharaDLab.Para.RARE);
             int range = getEnemyMaxRare(mybcharaindex) - r;
             if (range < 0)
             {
@@ -4889,7 +4889,7 @@ public class BattleCtr : MonoBehaviour
 
     public int valueRarePerReflection(int mybcharaindex)
     {
-        int r = lib_c.get(BCharas[mybcharaindex].c.id, 8);
+        int r = lib_c.get(BCharas[mybcharaindex].c.id, (int)CharaDLab.Para.RARE);
         int range = getEnemyMaxRare(mybcharaindex) - r;
         if (range < 0)
         {
@@ -4924,14 +4924,14 @@ public class BattleCtr : MonoBehaviour
                 int sc = BCharas[i].c.special[j];
                 if (sc > 0)
                 {
-                    if (lib_spe.get(sc, 9) == (int)invoke)
+                    if (lib_spe.get(sc, (int)SpecialDLab.Para.INVOKE) == (int)invoke)
                     {
                         // Special column 9 is the trigger timing, 11 marks limited uses, 10 allows
                         // firing while dead and 12 holds the script. A use is spent before the
                         // script runs.
-                        if (lib_spe.get(sc, 11) == 0 || BCharas[i].c.specialNum[j] > 0)
+                        if (lib_spe.get(sc, (int)SpecialDLab.Para.INVOKENUM) == 0 || BCharas[i].c.specialNum[j] > 0)
                         {
-                            if (BCharas[i].isDead() && lib_spe.get(sc, 10) == 0)
+                            if (BCharas[i].isDead() && lib_spe.get(sc, (int)SpecialDLab.Para.DEAD) == 0)
                             {
                                 continue;
                             }
@@ -4949,7 +4949,7 @@ public class BattleCtr : MonoBehaviour
 
                             skillScript_nowMode = SkillScript.Mode.SPECIAL;
 
-                            battleScriptSpecialTask(new SkillScript(lib_spe.getS(sc, 12)), i);
+                            battleScriptSpecialTask(new SkillScript(lib_spe.getS(sc, (int)SpecialDLab.Para.SCRIPT)), i);
                         }
                     }
                 }
@@ -5278,7 +5278,7 @@ public class BattleCtr : MonoBehaviour
                 my.setSkillCache();
 
                 my.setActiveSkill(20);
-                my.setTarget(makeBoolTargets((SkillDLab.Target)lib_skill.get(20, 7), i), lib_skill.get(20, 7));
+                my.setTarget(makeBoolTargets((SkillDLab.Target)lib_skill.get(20, (int)SkillDLab.Para.TARGET), i), lib_skill.get(20, (int)SkillDLab.Para.TARGET));
             }
             //猛毒だったら
             else if (my.badState == SkillDLab.BadState.SUPERPOISON)
@@ -5287,7 +5287,7 @@ public class BattleCtr : MonoBehaviour
                 my.setSkillCache();
 
                 my.setActiveSkill(21);
-                my.setTarget(makeBoolTargets((SkillDLab.Target)lib_skill.get(21, 7), i), lib_skill.get(21, 7));
+                my.setTarget(makeBoolTargets((SkillDLab.Target)lib_skill.get(21, (int)SkillDLab.Para.TARGET), i), lib_skill.get(21, (int)SkillDLab.Para.TARGET));
             }
         }
 
@@ -5384,7 +5384,7 @@ public class BattleCtr : MonoBehaviour
         if (battleEndSkillScript_script == null)
         {
             battleEndSkillScript_scriptindex = 0;
-            battleEndSkillScript_script = new SkillScript(lib_skill.getS(BCharas[battleEndSkillScript_chara[battleEndSkillScript_nowchara]].getActiveSkill(), 20));
+            battleEndSkillScript_script = new SkillScript(lib_skill.getS(BCharas[battleEndSkillScript_chara[battleEndSkillScript_nowchara]].getActiveSkill(), (int)SkillDLab.Para.SCRIPT));
         }
 
 
@@ -5426,7 +5426,7 @@ public class BattleCtr : MonoBehaviour
             int myBcharaIndex = battleEndSkillScript_chara[battleEndSkillScript_nowchara];
 
             battleScriptTaskSub(sc, 0, myBcharaIndex, -1);
-            BCharas[myBcharaIndex].targets2 = makeTarget(myBcharaIndex, sc, makeBoolTargets((SkillDLab.Target)lib_skill.get(BCharas[myBcharaIndex].getActiveSkill(), 7), myBcharaIndex));
+            BCharas[myBcharaIndex].targets2 = makeTarget(myBcharaIndex, sc, makeBoolTargets((SkillDLab.Target)lib_skill.get(BCharas[myBcharaIndex].getActiveSkill(), (int)SkillDLab.Para.TARGET), myBcharaIndex));
             battleScript(sc, BCharas[myBcharaIndex].targets2, myBcharaIndex);
             if (battleMainCommandSkip)
             {

@@ -73,7 +73,7 @@ public class CardGetEf : MonoBehaviour {
 		// table.
 		card.GetComponent<Renderer> ().material.color = new Color ((float)color [(rare - 1) * 6] / 255f, (float)color [(rare - 1) * 6 + 1] / 255f, (float)color [(rare - 1) * 6 + 2] / 255f);
 		particle.startColor = new Color ((float)color [(rare - 1) * 6 + 3] / 255f, (float)color [(rare - 1) * 6 + 1 + 3] / 255f, (float)color [(rare - 1) * 6 + 2 + 3] / 255f);
-		spriteren.sprite = w.loadRSprite("img/chara/c" + gd.lib_c.get(cardid, 7));
+		spriteren.sprite = w.loadRSprite("img/chara/c" + gd.lib_c.get(cardid, (int)CharaDLab.Para.IMAGEID));
 		spriteren.color = new Color (1f, 1f, 1f, 0f);
 
 		// The card stays hidden until the LOST step shows it, so only the box is visible during

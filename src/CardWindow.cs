@@ -91,18 +91,18 @@ public class CardWindow : MonoBehaviour
         this.card = gd.box.getCardInBox(cardID);
 
         //レア度表示。
-        int cardRare = lib_c.get(cardID, 8);
+        int cardRare = lib_c.get(cardID, (int)CharaDLab.Para.RARE);
         star.init(cardRare);
 
         //キャラアイコン。
-        chara.sprite = w.loadRSprite("img/chara/c" + lib_c.get(cardID, 7));
+        chara.sprite = w.loadRSprite("img/chara/c" + lib_c.get(cardID, (int)CharaDLab.Para.IMAGEID));
         chara.SetNativeSize();
 
         //説明。
         if (!english)
-            text_description.text = lib_c.getS(cardID, 2);
+            text_description.text = lib_c.getS(cardID, (int)CharaDLab.Para.DESCRIPTION);
         else
-            text_description.text = lib_c.getS(cardID, 4);
+            text_description.text = lib_c.getS(cardID, (int)CharaDLab.Para.DESCRIPTIONEN);
 
         upParaArea();
         skillAndSpeDescription.text = String.Empty;
@@ -143,21 +143,21 @@ public class CardWindow : MonoBehaviour
         {
             // Columns 11 and 12 hold base Hp and Sp, and 13 to 18 hold the six stats in the same
             // order as the paraname labels.
-            text_para.text = "Hp" + lib_c.get(cardID, 11);
-            text_para.text += " Sp" + lib_c.get(cardID, 12);
+            text_para.text = "Hp" + lib_c.get(cardID, (int)CharaDLab.Para.HP);
+            text_para.text += " Sp" + lib_c.get(cardID, (int)CharaDLab.Para.SP);
             if (!english)
             {
                 text_name.text = card.c.name;
                 String[] paraname = new String[] { "力", "守", "早", "魔", "知", "運" };
                 for (int i = 0; i < paraname.GetLength(0); i++)
-                    text_para.text += " " + paraname[i] + lib_c.get(cardID, 13 + i);
+                    text_para.text += " " + paraname[i] + lib_c.get(cardID, (int)CharaDLab.Para.POWER + i);
             }
             else
             {
                 text_name.text = card.c.nameEnglish;
                 String[] paraname = new String[] { "At", "Gu", "Spe", "Ma", "Int", "Lu" };
                 for (int i = 0; i < paraname.GetLength(0); i++)
-                    text_para.text += " " + paraname[i] + lib_c.get(cardID, 13 + i);
+                    text_para.text += " " + paraname[i] + lib_c.get(cardID, (int)CharaDLab.Para.POWER + i);
             }
             text_num.text = "x" + card.allNum;
         }
@@ -176,7 +176,7 @@ public class CardWindow : MonoBehaviour
                 int num = cardpenzo.num;
                 if (num > 0)
                 {
-                    button_pen_lv.text = "Lv+" + getLvPenzo(lib_c.get(cardID, 8));
+                    button_pen_lv.text = "Lv+" + getLvPenzo(lib_c.get(cardID, (int)CharaDLab.Para.RARE));
                     button_pen_num.text = "x" + cardpenzo.num;
                 }
                 else
@@ -192,7 +192,7 @@ public class CardWindow : MonoBehaviour
                 int num = cardao.num;
                 if (num > 0)
                 {
-                    button_ao_lv.text = "Lv+" + getLvAo(lib_c.get(cardID, 8));
+                    button_ao_lv.text = "Lv+" + getLvAo(lib_c.get(cardID, (int)CharaDLab.Para.RARE));
                     button_ao_num.text = "x" + cardao.num;
                 }
                 else
@@ -224,8 +224,8 @@ public class CardWindow : MonoBehaviour
         List<int> skills = new List<int>();
         for(int j = 0; j < 10; j++)
         {
-            int skillid = lib_c.get(cardID, 27 + j * 2);
-            int skilllv = lib_c.get(cardID, 27 + j * 2 + 1);
+            int skillid = lib_c.get(cardID, (int)CharaDLab.Para.SKILL + j * 2);
+            int skilllv = lib_c.get(cardID, (int)CharaDLab.Para.SKILL + j * 2 + 1);
             if (skillid > 0)
             {
                 skilllvs.Add(skilllv);
@@ -255,9 +255,9 @@ public class CardWindow : MonoBehaviour
             if (index >= 0)
             {
                 if (!english)
-                    skillButton[i].init(lib_skill.getS(skillid, 1),"Lv" + card.c.skillLv[index], skillid, clickSkill,mode);
+                    skillButton[i].init(lib_skill.getS(skillid, (int)SkillDLab.Para.NAME),"Lv" + card.c.skillLv[index], skillid, clickSkill,mode);
                 else
-                    skillButton[i].init(lib_skill.getS(skillid, 3), "Lv" + card.c.skillLv[index], skillid, clickSkill,mode);
+                    skillButton[i].init(lib_skill.getS(skillid, (int)SkillDLab.Para.NAMEEN), "Lv" + card.c.skillLv[index], skillid, clickSkill,mode);
             }
             else
             {
@@ -275,8 +275,8 @@ public class CardWindow : MonoBehaviour
         skills.Clear();
         for (int j = 0; j < 10; j++)
         {
-            int speid = lib_c.get(cardID, 47 + j * 2);
-            int spelv = lib_c.get(cardID, 47 + j * 2 + 1);
+            int speid = lib_c.get(cardID, (int)CharaDLab.Para.SPECIAL + j * 2);
+            int spelv = lib_c.get(cardID, (int)CharaDLab.Para.SPECIAL + j * 2 + 1);
             if (speid > 0)
             {
                 skilllvs.Add(spelv);
@@ -300,9 +300,9 @@ public class CardWindow : MonoBehaviour
             if (index >= 0)
             {
                 if (!english)
-                    speButton[i].init(lib_spe.getS(skillid, 1), "Lv" + card.c.specialLv[index], skillid, clickSpe,mode);
+                    speButton[i].init(lib_spe.getS(skillid, (int)SpecialDLab.Para.NAME), "Lv" + card.c.specialLv[index], skillid, clickSpe,mode);
                 else
-                    speButton[i].init(lib_spe.getS(skillid, 3), "Lv" + card.c.specialLv[index], skillid, clickSpe,mode);
+                    speButton[i].init(lib_spe.getS(skillid, (int)SpecialDLab.Para.NAMEEN), "Lv" + card.c.specialLv[index], skillid, clickSpe,mode);
             }
             else
             {
@@ -476,7 +476,7 @@ public class CardWindow : MonoBehaviour
         }
         else
         {
-            if (lvup(getLvPenzo(lib_c.get(cardID, 8))))
+            if (lvup(getLvPenzo(lib_c.get(cardID, (int)CharaDLab.Para.RARE))))
             {
                 cardpenzo.num--;
                 gd.save();
@@ -498,7 +498,7 @@ public class CardWindow : MonoBehaviour
         }
         else
         {
-            if (lvup(getLvAo(lib_c.get(cardID, 8))))
+            if (lvup(getLvAo(lib_c.get(cardID, (int)CharaDLab.Para.RARE))))
             {
                 cardao.num--;
                 gd.save();
@@ -570,9 +570,9 @@ public class CardWindow : MonoBehaviour
             gd.se(0);
             //スキル説明
             if (!english)  //※日本語
-                skillAndSpeDescription.text = lib_skill.getS(id, 2);
+                skillAndSpeDescription.text = lib_skill.getS(id, (int)SkillDLab.Para.DESCRIPTION);
             else
-                skillAndSpeDescription.text = lib_skill.getS(id, 4);
+                skillAndSpeDescription.text = lib_skill.getS(id, (int)SkillDLab.Para.DESCRIPTIONEN);
 
             clickSkill_select = id;
         }
@@ -605,9 +605,9 @@ public class CardWindow : MonoBehaviour
             gd.se(0);
             //特能説明
             if (!english)  //※日本語
-                skillAndSpeDescription.text = lib_spe.getS(id, 2);
+                skillAndSpeDescription.text = lib_spe.getS(id, (int)SpecialDLab.Para.DESCRIPTION);
             else
-                skillAndSpeDescription.text = lib_spe.getS(id, 4);
+                skillAndSpeDescription.text = lib_spe.getS(id, (int)SpecialDLab.Para.DESCRIPTIONEN);
             clickSpe_select = id;
         }
         else

@@ -428,8 +428,8 @@ public class Character
 		int sum = 0;
 		// Sums HPMAX (3), SPMAX (5) and POWER through INT. The loop stops at 5, so LUCK is left
 		// out.
-		sum += para[ 3 ];
-		sum += para[ 5 ];
+		sum += para[ (int)Para.HPMAX ];
+		sum += para[ (int)Para.SPMAX ];
 		for( int i=0; i<5; i++ ) sum += para[ (int)Para.POWER+i ];
 		
 		return sum;

@@ -100,7 +100,7 @@ public class DeckDetail : MonoBehaviour {
                 {
                     // Entries 6 to 11 of the label table are the names of the six stats that start
                     // at POWER.
-                    mes += Character.PARA[6 + ii] +":" +card.c.para[card.c.getPara(Character.Para.POWER) + ii]+"\n";
+                    mes += Character.PARA[(int)Character.Para.POWER + ii] +":" +card.c.para[card.c.getPara(Character.Para.POWER) + ii]+"\n";
                 }
             }
             else
@@ -110,7 +110,7 @@ public class DeckDetail : MonoBehaviour {
                 mes += "Sp:" + card.c.para[card.c.getPara(Character.Para.SP)] + "\n";
                 for (int ii = 0; ii < 6; ii++)
                 {
-                    mes += Character.PARAEN[6 + ii] + ":" + card.c.para[card.c.getPara(Character.Para.POWER) + ii] + "\n";
+                    mes += Character.PARAEN[(int)Character.Para.POWER + ii] + ":" + card.c.para[card.c.getPara(Character.Para.POWER) + ii] + "\n";
                 }
             }
             text_para[i].text = mes;

@@ -66,7 +66,7 @@ public class GachaCtr : MonoBehaviour {
 			newcard = false;
 		}
 		gd.save ();
-		cardEfPlay (cardID, gd.lib_c.get(cardID, 8), 0);
+		cardEfPlay (cardID, gd.lib_c.get(cardID, (int)CharaDLab.Para.RARE), 0);
 	}
 
 	public void rgachaClick() {
@@ -84,7 +84,7 @@ public class GachaCtr : MonoBehaviour {
 			newcard = false;
 		}
 		gd.save ();
-		cardEfPlay (cardID, gd.lib_c.get(cardID, 8), 1);
+		cardEfPlay (cardID, gd.lib_c.get(cardID, (int)CharaDLab.Para.RARE), 1);
 	}
 	public void cardEfPlay (int cardid, int raree, int boxx) {
 		changeScene (Scene.EFFECT);
@@ -111,7 +111,7 @@ public class GachaCtr : MonoBehaviour {
 			ButtonSet_gacha.SetActive (false);
 			Box_base.SetActive (false);
 		} else if (scene == Scene.GETWAIT) {
-			int raree = gd.lib_c.get (cardID, 8);
+			int raree = gd.lib_c.get (cardID, (int)CharaDLab.Para.RARE);
 			gd.s.se ("sound/se/rare"+raree);
 
 			SpriteRenderer sr = getCard.GetComponent<SpriteRenderer> ();
@@ -185,12 +185,12 @@ public class GachaCtr : MonoBehaviour {
 		//rareが一致するキャラを全部格納
 		ArrayList ar = new ArrayList();
 		for (int i = 0; i < gd.lib_c.data.GetLength(0); i++) {
-			if (System.Int32.Parse (gd.lib_c.data [i, 8]) == gachar + 1 && gd.unlockCard[System.Int32.Parse(gd.lib_c.data[i, 6])]) {
+			if (System.Int32.Parse (gd.lib_c.data [i, (int)CharaDLab.Para.RARE]) == gachar + 1 && gd.unlockCard[System.Int32.Parse(gd.lib_c.data[i, (int)CharaDLab.Para.UNLOCK])]) {
 				// The medal draw leaves out cards whose column 10 is 1 or more.
-				if (mode == 1 && System.Int32.Parse (gd.lib_c.data [i, 10]) >= 1) {
+				if (mode == 1 && System.Int32.Parse (gd.lib_c.data [i, (int)CharaDLab.Para.EXP]) >= 1) {
 					continue;
 				}
-				ar.Add(gd.lib_c.data[i, 0]);
+				ar.Add(gd.lib_c.data[i, (int)CharaDLab.Para.ID]);
 			}
 		}
 
@@ -220,7 +220,7 @@ public class GachaCtr : MonoBehaviour {
 					continue;
 				}
 			}
-			if (w.kakuritu (gd.lib_c.get (card, 9))) {
+			if (w.kakuritu (gd.lib_c.get (card, (int)CharaDLab.Para.RAREPER))) {
 				getcard = card;
 				break;
 			}
@@ -237,7 +237,7 @@ public class GachaCtr : MonoBehaviour {
 		}
 		string str = string.Empty;
 		for (int i = 0; i < getnum.GetLength (0); i++) {
-			if (gd.lib_c.getS (i, 0) != null) {
+			if (gd.lib_c.getS (i, (int)CharaDLab.Para.ID) != null) {
 				str += "[" + i + "=" + getnum [i] + "]";
 			}
 		}

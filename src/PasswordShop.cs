@@ -142,7 +142,7 @@ public class PasswordShop : MonoBehaviour
 					} else if (result.itemID == 1002) {
 						itemName = "GP5";
 					} else {
-						itemName = "[ｶｰﾄﾞ]"+gd.lib_c.getS(result.itemID, 1);
+						itemName = "[ｶｰﾄﾞ]"+gd.lib_c.getS(result.itemID, (int)CharaDLab.Para.NAME);
 					}
 					
 				} else {
@@ -153,7 +153,7 @@ public class PasswordShop : MonoBehaviour
 					} else if (result.itemID == 1002) {
 						itemName = "5GP";
 					} else {
-						itemName = "[Card]"+gd.lib_c.getS(result.itemID, 3);
+						itemName = "[Card]"+gd.lib_c.getS(result.itemID, (int)CharaDLab.Para.NAMEEN);
 					}
 				}
 				if (english == false) {

@@ -53,7 +53,7 @@ public class ScriptChecker : MonoBehaviour {
                 // update these if either enum changes.
                 err=check(lib.data[i,20]);
             }else{
-                err=check(lib.data[i,12]);
+                err=check(lib.data[i,(int)SpecialDLab.Para.SCRIPT]);
             }
             if(err.Length>0){
                 Debug.Log("["+lib.data[i,1]+"]"+err);

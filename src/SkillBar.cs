@@ -84,7 +84,7 @@ public class SkillBar : MonoBehaviour
 			GameObject buttonChild = Instantiate (baseButton);
 			SkillButton sb = buttonChild.GetComponent<SkillButton> ();
 			skillB [i] = sb;
-			sb.init (i, sprites [skillData.get (skills [i], 6)]);
+			sb.init (i, sprites [skillData.get (skills [i], (int)SkillDLab.Para.ICON)]);
 
 			buttonChild.transform.parent = baseButton.transform.parent; //バーの子にした
 			RectTransform childTrans = buttonChild.GetComponent<RectTransform> ();
@@ -128,11 +128,11 @@ public class SkillBar : MonoBehaviour
 	{
 		string texts = "";
 		if (GameData.english) {
-			texts = skillData.getS (skillID, 3) + " Lv" + skillLv [index];
+			texts = skillData.getS (skillID, (int)SkillDLab.Para.NAMEEN) + " Lv" + skillLv [index];
 		} else {
-			texts = skillData.getS (skillID, 1) + "Lv" + skillLv [index];
+			texts = skillData.getS (skillID, (int)SkillDLab.Para.NAME) + "Lv" + skillLv [index];
 		}
-		int sp = skillData.get (skillID, 9);
+		int sp = skillData.get (skillID, (int)SkillDLab.Para.SP);
 		if (sp > 0) {
 			int dsp;
 			// A rate of exactly 1 means no reduction; otherwise sp 10 at 0.25 gives (int)7.5 = 7.

@@ -53,15 +53,15 @@ public class SkillLvUpWindow : MonoBehaviour{
 		CardBox.Card c = gd.box.getCardInBox(cardID);
 		if(mode == Mode.SKILL){
 			if(!GameData.english){
-			text_title.text = "[ｽｷﾙ]" + gd.lib_skill.getS(skillID,1) + " Lv" +  c.c.skillLv[c.c.getSkillIndex(skillID)];
+			text_title.text = "[ｽｷﾙ]" + gd.lib_skill.getS(skillID,(int)SkillDLab.Para.NAME) + " Lv" +  c.c.skillLv[c.c.getSkillIndex(skillID)];
 			}else{
-			text_title.text = "[Skill]" + gd.lib_skill.getS(skillID,3) + " Lv" +  c.c.skillLv[c.c.getSkillIndex(skillID)];
+			text_title.text = "[Skill]" + gd.lib_skill.getS(skillID,(int)SkillDLab.Para.NAMEEN) + " Lv" +  c.c.skillLv[c.c.getSkillIndex(skillID)];
 			}
 		}else{
 			if(!GameData.english){
-			text_title.text = "[特能]" + gd.lib_spe.getS(skillID,1) + " Lv" +  c.c.specialLv[c.c.getSpeIndex(skillID)];
+			text_title.text = "[特能]" + gd.lib_spe.getS(skillID,(int)SpecialDLab.Para.NAME) + " Lv" +  c.c.specialLv[c.c.getSpeIndex(skillID)];
 			}else{
-			text_title.text = "[Ability]" + gd.lib_spe.getS(skillID,3) + " Lv" +  c.c.specialLv[c.c.getSpeIndex(skillID)];
+			text_title.text = "[Ability]" + gd.lib_spe.getS(skillID,(int)SpecialDLab.Para.NAMEEN) + " Lv" +  c.c.specialLv[c.c.getSpeIndex(skillID)];
 			}
 		}
 	}

@@ -166,7 +166,7 @@ public class BattleTests
 		Bs[2].badState = SkillDLab.BadState.POISON;
 		Turn(1, false, "BATTLE_ENDTASK");
 		Assert.Equal("BATTLE_ENDTASK", Scene);
-		Assert.Equal(Harness.Gd.lib_skill.get(20, 7), Bs[2].targetsG);
+		Assert.Equal(Harness.Gd.lib_skill.get(20, (int)SkillDLab.Para.TARGET), Bs[2].targetsG);
 		// A turn whose last actor guards ends (guard's shield text was off: no text came to tap).
 		for (int i = 0; i < 3; i++) Turn(1, false);
 		Assert.Equal("COMMAND", Scene);
@@ -238,7 +238,7 @@ public class BattleTests
 					todo[c].Remove(sk);
 					Bc.commandDecision(sk);
 					// Modes 0 and 3 mark the tapped target first; the others have marked theirs.
-					int mode = gd.lib_skill.get(sk, 7);
+					int mode = gd.lib_skill.get(sk, (int)SkillDLab.Para.TARGET);
 					string tap = mode <= 2 ? "tap 320 485" : $"tap {110 + 210 * c} 120";
 					if (mode != 8) Cmd(tap);
 					if (mode == 0 || mode == 3) Cmd(tap);

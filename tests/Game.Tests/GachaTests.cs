@@ -36,10 +36,10 @@ public class GachaTests
 			var shown = Harness.Show();
 			Assert.Contains("Gacha(Clone)/getCard = img/chara/c" + id, shown);
 			Assert.Contains("new(Clone) = blank/new", shown);
-			Assert.Equal(Harness.Gd.lib_c.get(id, 8), Harness.Show().Split('\n').Count(l => l.StartsWith("stars(Clone)/star(Clone)")));
+			Assert.Equal(Harness.Gd.lib_c.get(id, (int)CharaDLab.Para.RARE), Harness.Show().Split('\n').Count(l => l.StartsWith("stars(Clone)/star(Clone)")));
 			// The stars stand in a row.
 			var stars = Harness.Newest<Star>().transform.Cast<Transform>().Where(t => t.gameObject.activeSelf);
-			Assert.Equal(Harness.Gd.lib_c.get(id, 8), stars.Select(t => t.localPosition.x).Distinct().Count());
+			Assert.Equal(Harness.Gd.lib_c.get(id, (int)CharaDLab.Para.RARE), stars.Select(t => t.localPosition.x).Distinct().Count());
 			Harness.Cmd("click GachaCtr.getCardOK");
 		}
 		Assert.Equal(gp - 3, Harness.Gd.gp);
@@ -59,16 +59,16 @@ public class GachaTests
 		var gd = Harness.Gd;
 		// card 23 (rarity 4) marked as an EXP card: only the medal draw leaves it out
 		for (int r = 0; r < gd.lib_c.data.GetLength(0); r++)
-			if (gd.lib_c.data[r, 0] == "23") gd.lib_c.data[r, 10] = "1";
+			if (gd.lib_c.data[r, 0] == "23") gd.lib_c.data[r, (int)CharaDLab.Para.EXP] = "1";
 		var gacha = Harness.Newest<GachaCtr>();
 		var medal = Enumerable.Range(0, 400).Select(_ => gacha.gacha(1)).ToList();
-		Assert.All(medal, id => Assert.True(gd.lib_c.get(id, 8) >= 4 && gd.isUnlockCard(id) && id != 23, "card " + id));
-		Assert.Contains(medal, id => gd.lib_c.get(id, 8) == 6);
+		Assert.All(medal, id => Assert.True(gd.lib_c.get(id, (int)CharaDLab.Para.RARE) >= 4 && gd.isUnlockCard(id) && id != 23, "card " + id));
+		Assert.Contains(medal, id => gd.lib_c.get(id, (int)CharaDLab.Para.RARE) == 6);
 		var point = Enumerable.Range(0, 400).Select(_ => gacha.gacha(0)).ToList();
 		Assert.Contains(23, point);
 		Assert.Contains(70, point);
 		Assert.Contains(30, point);
-		Assert.Contains(point, id => gd.lib_c.get(id, 8) < 4 && id != 70 && id != 30);
+		Assert.Contains(point, id => gd.lib_c.get(id, (int)CharaDLab.Para.RARE) < 4 && id != 70 && id != 30);
 		Assert.All(point, id => Assert.True(gd.isUnlockCard(id), "card " + id));
 	}
 

@@ -130,10 +130,10 @@ public class ShopConfigTests
 		Harness.Boot(Harness.NewDir(), scene: "ScriptChecker");
 		Harness.Frames(1);
 		var skills = Harness.Gd.lib_skill.data;
-		skills[2, 20] = "Text:a,b;Damage:0,0,5;Damgae:1;+Guard:50;";
-		Harness.Gd.lib_spe.data[0, 12] = "++Escape:1";
+		skills[2, (int)SkillDLab.Para.SCRIPT] = "Text:a,b;Damage:0,0,5;Damgae:1;+Guard:50;";
+		Harness.Gd.lib_spe.data[0, (int)SpecialDLab.Para.SCRIPT] = "++Escape:1";
 		Harness.Frames(100);
-		Assert.Equal(new[] { "[" + skills[2, 1] + "]Damage:パラメータ数違う;Damgae:ｺﾏﾝﾄﾞ名違う,;",
-			"[" + Harness.Gd.lib_spe.data[0, 1] + "]++Escape:パラメータ数違う;" }, Engine.Logs);
+		Assert.Equal(new[] { "[" + skills[2, (int)SkillDLab.Para.NAME] + "]Damage:パラメータ数違う;Damgae:ｺﾏﾝﾄﾞ名違う,;",
+			"[" + Harness.Gd.lib_spe.data[0, (int)SpecialDLab.Para.NAME] + "]++Escape:パラメータ数違う;" }, Engine.Logs);
 	}
 }
