@@ -1117,7 +1117,7 @@ public class BattleCharacter
 			c.para[(int)Character.Para.LV] ++;
 			tapDeLvUpAddLv ++;
 			
-			for(int a=2; a<8; a++)
+			for(int a=(int)Para.POWER; a<updownNum; a++)
 			{
 				updown[a] += lib_c.get(c.id,(int)CharaDLab.Para.UPHP+a);
 			}
@@ -1135,7 +1135,7 @@ public class BattleCharacter
 		c.para[(int)Character.Para.LV] -= tapDeLvUpAddLv;
 		tapDeLvUpAddLv = 0;
 		
-		for(int a=2; a<8; a++)
+		for(int a=(int)Para.POWER; a<updownNum; a++)
 		{
 			updown[a] = 0;
 		}

@@ -864,15 +864,15 @@ public class BattleCtr : MonoBehaviour
             if (commandTargetSelectRect == null)
             {
                 commandTargetSelectRect = new Rect[PARTYNUMMAX + ENEMYNUMMAX];
-                commandTargetSelectRect[0] = new Rect(10, 723, (int)200, (int)230);
-                commandTargetSelectRect[1] = new Rect(220, 723, (int)200, (int)230);
-                commandTargetSelectRect[2] = new Rect(430, 723, (int)200, (int)230);
+                commandTargetSelectRect[0] = new Rect(10, 723, 200, 230);
+                commandTargetSelectRect[1] = new Rect(220, 723, 200, 230);
+                commandTargetSelectRect[2] = new Rect(430, 723, 200, 230);
 
 
                 // Enemy slot 3 is the middle rectangle, 4 the left and 5 the right.
-                commandTargetSelectRect[4] = new Rect(0, 230, (int)200, (int)490);
-                commandTargetSelectRect[3] = new Rect(200, 230, (int)240, (int)490);
-                commandTargetSelectRect[5] = new Rect(440, 230, (int)200, (int)490);
+                commandTargetSelectRect[4] = new Rect(0, 230, 200, 490);
+                commandTargetSelectRect[3] = new Rect(200, 230, 240, 490);
+                commandTargetSelectRect[5] = new Rect(440, 230, 200, 490);
             }
 
             bool hit = false;
@@ -2262,7 +2262,7 @@ public class BattleCtr : MonoBehaviour
                     }
                     else if (SkillType == SkillDLab.SkillType.NATURE || SkillType == SkillDLab.SkillType.NONE)
                     {
-                        dam = (dam = BCharas[myBcharaIndex].getPara(BattleCharacter.Para.POWER)
+                        dam = (BCharas[myBcharaIndex].getPara(BattleCharacter.Para.POWER)
                             + BCharas[myBcharaIndex].getPara(BattleCharacter.Para.MAGIC)) / 2;
                     }
 
@@ -3509,7 +3509,7 @@ public class BattleCtr : MonoBehaviour
                 }
             case "Alchemy":
                 {
-                    if ((object)bctargets == null)
+                    if (bctargets == null)
                     {
                         bctargets = new List<BattleCharacter.Target>();
                         bctargets.Add(new BattleCharacter.Target(myBcharaIndex, false));
@@ -3575,7 +3575,7 @@ public class BattleCtr : MonoBehaviour
                 }
             case "AngoOn":
                 {
-                    if ((object)bctargets == null)
+                    if (bctargets == null)
                     {
                         bctargets = new List<BattleCharacter.Target>();
                         bctargets.Add(new BattleCharacter.Target(myBcharaIndex, false));
@@ -3665,7 +3665,7 @@ public class BattleCtr : MonoBehaviour
                 }
             case "Avoidance":
                 {
-                    if ((object)bctargets == null)
+                    if (bctargets == null)
                     {
                         bctargets = new List<BattleCharacter.Target>();
                         bctargets.Add(new BattleCharacter.Target(myBcharaIndex, false));
@@ -3897,7 +3897,7 @@ public class BattleCtr : MonoBehaviour
                 }
             case "TapTapTap":
                 {
-                    if ((object)bctargets == null)
+                    if (bctargets == null)
                     {
                         bctargets = new List<BattleCharacter.Target>();
                         bctargets.Add(new BattleCharacter.Target(myBcharaIndex, false));

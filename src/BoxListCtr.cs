@@ -403,7 +403,7 @@ public class BoxListCtr : MonoBehaviour
 		{
 			k = sortIndex[i];
 
-			if((int)sort == 0)//入手
+			if(sort == Sort.GET)//入手
 			{
 				CardBox.Card card = gd.box.getCardInBox(cinfos[k].id);
 				ijkl2.Add(card.getNo);

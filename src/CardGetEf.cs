@@ -71,8 +71,8 @@ public class CardGetEf : MonoBehaviour {
 		};
 		// Valid rare values are 1 to 6; anything outside this range indexes past the 36-entry
 		// table.
-		card.GetComponent<Renderer> ().material.color = new Color ((float)color [(rare - 1) * 6] / 255f, (float)color [(rare - 1) * 6 + 1] / 255f, (float)color [(rare - 1) * 6 + 2] / 255f);
-		particle.startColor = new Color ((float)color [(rare - 1) * 6 + 3] / 255f, (float)color [(rare - 1) * 6 + 1 + 3] / 255f, (float)color [(rare - 1) * 6 + 2 + 3] / 255f);
+		card.GetComponent<Renderer> ().material.color = new Color (color [(rare - 1) * 6] / 255f, color [(rare - 1) * 6 + 1] / 255f, color [(rare - 1) * 6 + 2] / 255f);
+		particle.startColor = new Color (color [(rare - 1) * 6 + 3] / 255f, color [(rare - 1) * 6 + 1 + 3] / 255f, color [(rare - 1) * 6 + 2 + 3] / 255f);
 		spriteren.sprite = w.loadRSprite("img/chara/c" + gd.lib_c.get(cardid, (int)CharaDLab.Para.IMAGEID));
 		spriteren.color = new Color (1f, 1f, 1f, 0f);
 

@@ -173,8 +173,7 @@ public class CardWindow : MonoBehaviour
             CardBox.Card cardpenzo = gd.box.getCardInBox(70);
             if (cardpenzo != null)
             {
-                int num = cardpenzo.num;
-                if (num > 0)
+                if (cardpenzo.num > 0)
                 {
                     button_pen_lv.text = "Lv+" + getLvPenzo(lib_c.get(cardID, (int)CharaDLab.Para.RARE));
                     button_pen_num.text = "x" + cardpenzo.num;
@@ -189,8 +188,7 @@ public class CardWindow : MonoBehaviour
             CardBox.Card cardao = gd.box.getCardInBox(30);
             if (cardao != null)
             {
-                int num = cardao.num;
-                if (num > 0)
+                if (cardao.num > 0)
                 {
                     button_ao_lv.text = "Lv+" + getLvAo(lib_c.get(cardID, (int)CharaDLab.Para.RARE));
                     button_ao_num.text = "x" + cardao.num;

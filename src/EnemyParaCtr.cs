@@ -48,7 +48,7 @@ public class EnemyParaCtr : MonoBehaviour
 		}
 		if (bc != null) {
 			// Below 1 HP, a shown ailment icon is hidden.
-			if (bc.getPara (Character.Para.HP) < 1 && badstate != 0) {
+			if (bc.getPara (Character.Para.HP) < 1 && badstate != SkillDLab.BadState.NONE) {
 				badstateEnd ();
 			} else if (badstate != bc.badState) {
 				if (bc.badState == SkillDLab.BadState.NONE) {

@@ -186,7 +186,7 @@ public class GachaCtr : MonoBehaviour {
 		ArrayList ar = new ArrayList();
 		for (int i = 0; i < gd.lib_c.data.GetLength(0); i++) {
 			if (System.Int32.Parse (gd.lib_c.data [i, (int)CharaDLab.Para.RARE]) == gachar + 1 && gd.unlockCard[System.Int32.Parse(gd.lib_c.data[i, (int)CharaDLab.Para.UNLOCK])]) {
-				// The medal draw leaves out cards whose column 10 is 1 or more.
+				// The medal draw leaves out cards whose EXP column is 1 or more.
 				if (mode == 1 && System.Int32.Parse (gd.lib_c.data [i, (int)CharaDLab.Para.EXP]) >= 1) {
 					continue;
 				}

@@ -62,7 +62,7 @@ public class Json {
 		static JsonMapper()
 		{
 			LitJson.JsonMapper.RegisterExporter(new LitJson.ExporterFunc<float>((obj, writer) => {
-				writer.Write((double)System.Convert.ToDouble(obj));
+				writer.Write(System.Convert.ToDouble(obj));
 			}));
 			
 			LitJson.JsonMapper.RegisterImporter(new LitJson.ImporterFunc<double, float>((input) => {

@@ -68,7 +68,7 @@ public class MySpriteNum : MonoBehaviour {
         for (int i = 0; i < s.Length; i++)
         {
             baseSpriteR.sprite = sprites[int.Parse(s.Substring(i, 1))];
-            GameObject go = (GameObject)Instantiate(baseSprite);
+            GameObject go = Instantiate(baseSprite);
             go.transform.parent = trans;
             // The parent's world z is used as local z.
             go.transform.localPosition = new Vector3(i * w, 0, trans.position.z);

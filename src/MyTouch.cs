@@ -37,7 +37,7 @@ public class MyTouch
     /// </summary>
     int screenW = Screen.width;
     int screenH = Screen.height;
-    int touchGroup = 999;
+    int touchGroup = TAPRESET;
 
     bool holdOut;
     Vector2 downPos;

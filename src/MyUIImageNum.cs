@@ -134,7 +134,7 @@ public class MyUIImageNum : MonoBehaviour
         {
             int digitValue = int.Parse(s.Substring(i, 1));//i桁目の数値
             baseImage.sprite = sprites[digitValue];
-            GameObject go = (GameObject)Instantiate(baseImageGO);
+            GameObject go = Instantiate(baseImageGO);
             go.transform.parent = trans;
             //座標を引き継ぐ
             basePos = baseImageRectTrans.localPosition;

@@ -72,7 +72,7 @@ public class PlayerFaceCtr : MonoBehaviour
 		}
 		if (bc != null) {
 			// Below 1 HP, a shown ailment icon is cleared.
-			if (bc.getPara (Character.Para.HP) < 1 && badstate != 0) {
+			if (bc.getPara (Character.Para.HP) < 1 && badstate != SkillDLab.BadState.NONE) {
 				badstateEnd ();
 			} else if (badstate != bc.badState) {
 				if (bc.badState == SkillDLab.BadState.NONE) {

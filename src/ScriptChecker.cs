@@ -49,9 +49,7 @@ public class ScriptChecker : MonoBehaviour {
         for(int i=0; i<len; i++){
             string err=string.Empty;
             if(mode==0){
-                // Column 20 is SkillDLab.Para.SCRIPT and column 12 is SpecialDLab.Para.SCRIPT;
-                // update these if either enum changes.
-                err=check(lib.data[i,20]);
+                err=check(lib.data[i,(int)SkillDLab.Para.SCRIPT]);
             }else{
                 err=check(lib.data[i,(int)SpecialDLab.Para.SCRIPT]);
             }

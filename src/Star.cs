@@ -55,7 +55,7 @@ public class Star : MonoBehaviour {
 	}
 
 	private void make() {
-		GameObject ob = Instantiate (baseObject) as GameObject;
+		GameObject ob = Instantiate (baseObject);
 		ob.transform.parent = transform;
 		// Each star is placed 0.75 of a star width to the right of the previous one, so
 		// neighbouring stars overlap.
