@@ -645,14 +645,14 @@ public class BattleCharacter
 		updownTurn = turn;
 	}
 
-	// 限界値か
-	public bool isParaUpLimit(Para para)
+	// 限界値でないか
+	public bool canParaUp(Para para)
 	{
 		if(updown[(int)para] >= 999999)return false;
 		return true;
 	}
 
-	public bool isParaDownLimit(Para para)
+	public bool canParaDown(Para para)
 	{
 		if(updown[(int)para] <= -999999)return false;
 		return true;
@@ -1499,7 +1499,7 @@ public class BattleCharacter
 
 
 	// 回避
-	public void setAvoicance(int per,int turn)
+	public void setAvoidance(int per,int turn)
 	{
 		avoidance = true;
 		avoidancePer = per;

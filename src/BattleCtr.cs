@@ -100,7 +100,7 @@ public class BattleCtr : MonoBehaviour
     //メインスキルスクリプト、インデックス
     private int skillScriptIndex;
     //メインスキルスクリプト、相手に与えた数値（実体の数値とは違う場合があるので）
-    private int skillScript_reseiveDamage;
+    private int skillScript_receiveDamage;
     //メインスキルスクリプト、行動キャラ
     private int skillScript_actionNowChara;
     //直前の攻撃キャラ
@@ -154,7 +154,7 @@ public class BattleCtr : MonoBehaviour
     //_newyバトルモードのバトル数を数える用
     private int newybattlenum;
     //_newyバトルモードの隠しボス用フラグ
-    private bool seceretbossappear;
+    private bool secretbossappear;
 
     /// <summary>
     /// 初期化
@@ -345,15 +345,15 @@ public class BattleCtr : MonoBehaviour
         //BGM再生
         if (!gd.newyearBattleMode)
         {
-            int a;
+            int randomBgm;
             // At least one entry of battleBackComp must be true or this loop never ends. Music and
             // background are drawn separately and may differ.
             while (true)
             {
-                a = w.random(gd.battleBackComp.GetLength(0));
-                if (gd.battleBackComp[a])
+                randomBgm = w.random(gd.battleBackComp.GetLength(0));
+                if (gd.battleBackComp[randomBgm])
                 {
-                    gd.s.bgm2("battle" + (a + 1));
+                    gd.s.bgm2("battle" + (randomBgm + 1));
                     break;
                 }
             }
@@ -1358,12 +1358,12 @@ public class BattleCtr : MonoBehaviour
             return ids[w.random(ids.Length)];
         }
 
-        int[] raretyPara = new int[ids.Length];
-        for (int i = 0; i < raretyPara.Length; i++)
+        int[] priorityPara = new int[ids.Length];
+        for (int i = 0; i < priorityPara.Length; i++)
         {
-            raretyPara[i] = lib_skill.get(ids[i], 25);
+            priorityPara[i] = lib_skill.get(ids[i], (int)SkillDLab.Para.AIPRIORITY);
         }
-        int[] sortarray = w.sortBig(ids, raretyPara);
+        int[] sortarray = w.sortBig(ids, priorityPara);
         return sortarray[0];
     }
 
@@ -2080,18 +2080,18 @@ public class BattleCtr : MonoBehaviour
                             //魔法宝石！
                             if (SkillType == SkillDLab.SkillType.MAGIC)
                             {
-                                int kaw = my.getMagicUpValue(bc);
-                                if (kaw > 0)
+                                int magicUpValue = my.getMagicUpValue(bc);
+                                if (magicUpValue > 0)
                                 {
-                                    bc = kaw;
+                                    bc = magicUpValue;
                                 }
                             }
 
                             //攻撃威力アップ
-                            int augao = my.getAttackUpValue(bc);
-                            if (augao > 0)
+                            int attackUpValue = my.getAttackUpValue(bc);
+                            if (attackUpValue > 0)
                             {
-                                bc = augao;
+                                bc = attackUpValue;
                             }
 
                             //スキル威力アップ
@@ -2106,7 +2106,7 @@ public class BattleCtr : MonoBehaviour
                             // The amount recorded for damage conditions is set again after
                             // defense. Shield reductions below are not included, so IfDamagePer
                             // sees pre-shield damage.
-                            skillScript_reseiveDamage = bc;
+                            skillScript_receiveDamage = bc;
                             my.addTotalFullDamage(bc);
 
                             //ステートによる防御力無力化
@@ -2127,7 +2127,7 @@ public class BattleCtr : MonoBehaviour
                                 bc = w.random(2);
                             }
 
-                            skillScript_reseiveDamage = bc;
+                            skillScript_receiveDamage = bc;
 
                             // Shield checks run in sequence and a later one overrides an earlier
                             // one. The all-shield cap is last and limits damage to max HP times
@@ -2372,9 +2372,9 @@ public class BattleCtr : MonoBehaviour
                         magic = BCharas[myBcharaIndex].getBasePAverage();
                     }
                     // The first six entries are Japanese stat names; j+6 gives the English one.
-                    // ParaNameE holds the up/down words, with English at Pnum+2.
-                    string[] ParaNameJ = { "力", "守", "早", "魔", "知", "運", "Power", "Guard", "Speed", "Magic", "Int", "Luck" };
-                    string[] ParaNameE = { "上がった", "下がった", "Up", "Down" };
+                    // upDownWords holds the up/down words, with English at Pnum+2.
+                    string[] paraNames = { "力", "守", "早", "魔", "知", "運", "Power", "Guard", "Speed", "Magic", "Int", "Luck" };
+                    string[] upDownWords = { "上がった", "下がった", "Up", "Down" };
                     bool updown = false;
                     for (int j = 0; j < 6; j++)
                     {
@@ -2451,18 +2451,18 @@ public class BattleCtr : MonoBehaviour
                                     Pnum = 1;
                                 }
 
-                                if (Pnum == 0 && !BCharas[tage].isParaUpLimit((BattleCharacter.Para)(2 + j)))
+                                if (Pnum == 0 && !BCharas[tage].canParaUp((BattleCharacter.Para)(2 + j)))
                                 {
-                                    addText(BCharas[tage].getName() + "の" + ParaNameJ[j] + "はこれ以上上がらない！", "No effect to " + BCharas[tage].getNameEnglish() + "!!");
+                                    addText(BCharas[tage].getName() + "の" + paraNames[j] + "はこれ以上上がらない！", "No effect to " + BCharas[tage].getNameEnglish() + "!!");
                                 }
-                                else if (Pnum == 1 && !BCharas[tage].isParaDownLimit((BattleCharacter.Para)(2 + j)))
+                                else if (Pnum == 1 && !BCharas[tage].canParaDown((BattleCharacter.Para)(2 + j)))
                                 {
-                                    addText(BCharas[tage].getName() + "の" + ParaNameJ[j] + "はこれ以上下がらない！", "No effect to " + BCharas[tage].getNameEnglish() + "!!");
+                                    addText(BCharas[tage].getName() + "の" + paraNames[j] + "はこれ以上下がらない！", "No effect to " + BCharas[tage].getNameEnglish() + "!!");
                                 }
                                 else
                                 {
-                                    addText(BCharas[tage].getName() + "の" + ParaNameJ[j] + "が" + Mathf.Abs(plusup) + ParaNameE[Pnum] + "！",
-                                        ParaNameE[Pnum + 2] + " " + Mathf.Abs(plusup) + " " + ParaNameJ[j + 6] + " of " + BCharas[tage].getNameEnglish() + "!");
+                                    addText(BCharas[tage].getName() + "の" + paraNames[j] + "が" + Mathf.Abs(plusup) + upDownWords[Pnum] + "！",
+                                        upDownWords[Pnum + 2] + " " + Mathf.Abs(plusup) + " " + paraNames[j + 6] + " of " + BCharas[tage].getNameEnglish() + "!");
                                 }
                                 BCharas[tage].setParaUpDown(plusup, (BattleCharacter.Para)(2 + j), int.Parse(cd.para[12]));
                                 battleMainTapWait = true;
@@ -2520,7 +2520,7 @@ public class BattleCtr : MonoBehaviour
                     {
                         plus = -1;
                     }
-                    bool clearappy = false;
+                    bool clearApplied = false;
                     for (int j = 0; j < 6; j++)
                     {
                         // para[0]==0 clears the target's raised stats and para[0]==1 clears its
@@ -2528,15 +2528,15 @@ public class BattleCtr : MonoBehaviour
                         if (plus == 1 && BCharas[tage].updown[2 + j] > 0)
                         {
                             BCharas[tage].updown[2 + j] = 0;
-                            clearappy = true;
+                            clearApplied = true;
                         }
                         else if (plus == -1 && BCharas[tage].updown[2 + j] < 0)
                         {
                             BCharas[tage].updown[2 + j] = 0;
-                            clearappy = true;
+                            clearApplied = true;
                         }
                     }
-                    if (clearappy)
+                    if (clearApplied)
                     {
                         if (plus == 1)
                         {
@@ -2777,7 +2777,7 @@ public class BattleCtr : MonoBehaviour
                         continue;
                     }
 
-                    bool heal = false;
+                    bool noEffect = false;
 
                     if (int.Parse(cd.para[0]) == 1)
                     {
@@ -2804,7 +2804,7 @@ public class BattleCtr : MonoBehaviour
                         }
                         else
                         {
-                            heal = true;
+                            noEffect = true;
                         }
                     }
                     else
@@ -2813,11 +2813,11 @@ public class BattleCtr : MonoBehaviour
                         // Only para[1] is checked in this form; the loop runs once.
                         for (int j = 0; j < 1; j++)
                         {
-                            int clack = int.Parse(cd.para[1 + j]);
-                            if (clack > 0)
+                            int clearStateId = int.Parse(cd.para[1 + j]);
+                            if (clearStateId > 0)
                             {
                                 SkillDLab.BadState oldstate = BCharas[tage].badState;
-                                if (BCharas[tage].clear((SkillDLab.BadState)clack))
+                                if (BCharas[tage].clear((SkillDLab.BadState)clearStateId))
                                 {
                                     kaifuku = true;
                                 }
@@ -2840,11 +2840,11 @@ public class BattleCtr : MonoBehaviour
                         }
                         else
                         {
-                            heal = true;
+                            noEffect = true;
                         }
                     }
 
-                    if (heal)
+                    if (noEffect)
                     {
                         if (!comm.para.textoff)
                         {
@@ -3428,15 +3428,15 @@ public class BattleCtr : MonoBehaviour
                             continue;
                         }
                         int id = 0;
-                        bool alreadytestole = tt.isStolen();
+                        bool alreadyStolen = tt.isStolen();
                         // Character column 69 holds the stealable skill id, where 0 means nothing
                         // to steal. Column 70 is the base steal chance. Each target can be stolen
                         // from once.
                         if (lib_c.get(tt.c.id, (int)CharaDLab.Para.STEELITEM) == 0)
                         {
-                            alreadytestole = true;
+                            alreadyStolen = true;
                         }
-                        if (!alreadytestole && w.kakuritu(lib_c.get(tt.c.id, 70) + int.Parse(cd.para[0]) + comm.para.getSkillLvValueUp(useskillLv)))
+                        if (!alreadyStolen && w.kakuritu(lib_c.get(tt.c.id, (int)CharaDLab.Para.STEELITEMPER) + int.Parse(cd.para[0]) + comm.para.getSkillLvValueUp(useskillLv)))
                         {
                             id = lib_c.get(tt.c.id, (int)CharaDLab.Para.STEELITEM);
                             tt.setStolen();
@@ -3446,7 +3446,7 @@ public class BattleCtr : MonoBehaviour
                                 gd.ango[1] = true;
                             }
                         }
-                        if (alreadytestole)
+                        if (alreadyStolen)
                         {
                             if (!comm.para.textoff)
                             {
@@ -3700,7 +3700,7 @@ public class BattleCtr : MonoBehaviour
                             P[0] = 99;
                         }
 
-                        tt.setAvoicance(P[0] + comm.para.getSkillLvValueUp(useskillLv), P[1]);
+                        tt.setAvoidance(P[0] + comm.para.getSkillLvValueUp(useskillLv), P[1]);
 
                     }
                     break;
@@ -4360,16 +4360,16 @@ public class BattleCtr : MonoBehaviour
                         {
                             break;
                         }
-                        bool cou = false;
+                        bool found = false;
                         for (int k = 0; k < partyNum; k++)
                         {
                             if (P[j] == BCharas[k].c.id)
                             {
-                                cou = true;
+                                found = true;
                                 break;
                             }
                         }
-                        if (!cou)
+                        if (!found)
                         {
                             cd_pp.enabled = false;
                             break;
@@ -4384,16 +4384,16 @@ public class BattleCtr : MonoBehaviour
                         {
                             break;
                         }
-                        bool cou = false;
+                        bool found = false;
                         for (int k = partyNum; k < partyNum + enemyNum; k++)
                         {
                             if (P[j] == BCharas[k].c.id)
                             {
-                                cou = true;
+                                found = true;
                                 break;
                             }
                         }
-                        if (!cou)
+                        if (!found)
                         {
                             cd_pp.enabled = false;
                             break;
@@ -4411,16 +4411,16 @@ public class BattleCtr : MonoBehaviour
                         {
                             break;
                         }
-                        bool cou = true;
+                        bool allMatch = true;
                         for (int k = 0; k < partyNum; k++)
                         {
                             if (P[j] != lib_c.get(BCharas[k].c.id, (int)CharaDLab.Para.TYPE))
                             {
-                                cou = false;
+                                allMatch = false;
                                 break;
                             }
                         }
-                        if (!cou)
+                        if (!allMatch)
                         {
                             cd_pp.enabled = false;
                             break;
@@ -4435,16 +4435,16 @@ public class BattleCtr : MonoBehaviour
                         {
                             break;
                         }
-                        bool cou = true;
+                        bool allMatch = true;
                         for (int k = partyNum; k < partyNum + enemyNum; k++)
                         {
                             if (P[j] != lib_c.get(BCharas[k].c.id, (int)CharaDLab.Para.TYPE))
                             {
-                                cou = false;
+                                allMatch = false;
                                 break;
                             }
                         }
-                        if (!cou)
+                        if (!allMatch)
                         {
                             cd_pp.enabled = false;
                             break;
@@ -4474,7 +4474,7 @@ public class BattleCtr : MonoBehaviour
             case "IfPartyDead":
                 if (BCharas[bc].group == BattleCharacter.Group.PLAYER)
                 {
-                    int ii = 0;
+                    int deadCount = 0;
                     for (int j = 0; j < partyNum; j++)
                     {
                         if (j == bc)
@@ -4483,19 +4483,19 @@ public class BattleCtr : MonoBehaviour
                         }
                         if (BCharas[j].getPara(Character.Para.HP) < 1)
                         {
-                            ii++;
+                            deadCount++;
                         }
                     }
                     // Passes only when every other member of the actor's side is dead, and never
                     // for a side of one.
-                    if (ii < (partyNum - 1) || partyNum <= 1)
+                    if (deadCount < (partyNum - 1) || partyNum <= 1)
                     {
                         cd_pp.enabled = false;
                     }
                 }
                 else
                 {
-                    int ii = 0;
+                    int deadCount = 0;
                     for (int j = partyNum; j < partyNum + enemyNum; j++)
                     {
                         if (j == bc)
@@ -4504,10 +4504,10 @@ public class BattleCtr : MonoBehaviour
                         }
                         if (BCharas[j].getPara(Character.Para.HP) < 1)
                         {
-                            ii++;
+                            deadCount++;
                         }
                     }
-                    if (ii < (enemyNum - 1) || enemyNum <= 1)
+                    if (deadCount < (enemyNum - 1) || enemyNum <= 1)
                     {
                         cd_pp.enabled = false;
                     }
@@ -4681,7 +4681,7 @@ public class BattleCtr : MonoBehaviour
                 {
                     return;
                 }
-                if (skillScript_reseiveDamage >= BCharas[tage].getPara(Character.Para.HP) * P[0] / 100)
+                if (skillScript_receiveDamage >= BCharas[tage].getPara(Character.Para.HP) * P[0] / 100)
                 {
 
                 }
@@ -5683,17 +5683,17 @@ public class BattleCtr : MonoBehaviour
         //HをベースにしたGap
         int rpointGapPoint = (int)((Hkati / base1) / gapMax * rpointGap);
         //BをベースにしたENEMY
-        int rpointEnmePoint = (int)((Hmake / base1) / gapMax * enemyTuyosa);
-        if (rpointEnmePoint < 1)
+        int rpointEnemyPoint = (int)((Hmake / base1) / gapMax * enemyTuyosa);
+        if (rpointEnemyPoint < 1)
         {
-            rpointEnmePoint = 1;
+            rpointEnemyPoint = 1;
         }
         if (winn == 1)
         {
             return 0;
         }
 
-        return rpointGapPoint + rpointEnmePoint;
+        return rpointGapPoint + rpointEnemyPoint;
     }
 
     /// <summary>
@@ -5791,7 +5791,7 @@ public class BattleCtr : MonoBehaviour
                 // The secret boss needs the boss stage cleared in 5 turns or fewer.
                 if (turnCount <= 5)
                 {
-                    seceretbossappear = true;
+                    secretbossappear = true;
                     addText("突然ですが…", "But is suddenly...");
                     addText("隠しボス出現条件を達成しています！", "You achieved conditions of secret boss!");
                     addText("ので隠しボス出現します！", "Because appear secret boss!!");
@@ -5858,7 +5858,7 @@ public class BattleCtr : MonoBehaviour
             {
                 // After the boss (stage 1) the series ends unless the secret boss was unlocked.
                 // Stage 2 is always the last.
-                if (newybattlenum == 2 && !seceretbossappear)
+                if (newybattlenum == 2 && !secretbossappear)
                 {
                     changeScene(Scene.FADEOUT);
                     return;
@@ -5878,9 +5878,9 @@ public class BattleCtr : MonoBehaviour
                 GOBack[newybattlenum].SetActive(true);
                 enemyNum = 1;
                 // Enemy character ids for stages 0 to 2.
-                int[] caa = { 75, 36, 17 };
+                int[] stageEnemyIds = { 75, 36, 17 };
 
-                Character c = new Character(caa[newybattlenum], gd);
+                Character c = new Character(stageEnemyIds[newybattlenum], gd);
                 // The single enemy sits last in BCharas and is replaced in place, so indices
                 // partyNum and up stay valid.
                 BCharas.RemoveAt(BCharas.Count - 1);

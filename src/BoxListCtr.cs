@@ -375,8 +375,8 @@ public class BoxListCtr : MonoBehaviour
 	{
 		sortnow = true;//連続タップ禁止
 
-		List<int> ijkl = new List<int>();
-		List<int> ijkl2 = new List<int>();
+		List<int> indexList = new List<int>();
+		List<int> sortValues = new List<int>();
 		// The index of visible cards is built once and reused, so later calls reorder the previous
 		// order.
 		if(sortIndex == null)
@@ -392,9 +392,9 @@ public class BoxListCtr : MonoBehaviour
 					}
 				}
 				//-----------------SpritePathを同じものまで探して代入するのは時間ない IDも入力しない
-				ijkl.Add(i);
+				indexList.Add(i);
 			}
-			sortIndex = ijkl.ToArray();
+			sortIndex = indexList.ToArray();
 		}
 
 		//並び替えのリストを作る
@@ -406,40 +406,40 @@ public class BoxListCtr : MonoBehaviour
 			if(sort == Sort.GET)//入手
 			{
 				CardBox.Card card = gd.box.getCardInBox(cinfos[k].id);
-				ijkl2.Add(card.getNo);
+				sortValues.Add(card.getNo);
 			}else if(sort == Sort.RARE)//レア度
 			{
 				// Rarity sort goes by card id ascending, using the id as the order.
-				ijkl2.Add(cinfos[k].id);
+				sortValues.Add(cinfos[k].id);
 			}else if(sort == Sort.LEVEL)//レベル
 			{
-				ijkl2.Add(cinfos[k].lv);
+				sortValues.Add(cinfos[k].lv);
 			}else if(sort == Sort.POWER)
 			{
 				CardBox.Card card = gd.box.getCardInBox(cinfos[k].id);
-				ijkl2.Add(card.c.getTuyosa());
+				sortValues.Add(card.c.getTuyosa());
 			}
 		}
 
 		if(sortIndex == null)
 		{
-			sortIndex = ijkl.ToArray();
+			sortIndex = indexList.ToArray();
 		}
 		//※値は逆にして最大値から抜いていくやつは大きいほうが上だから
 		if(sort == Sort.RARE)
 		{
-			sortIndex = w.sortSmall(sortIndex,ijkl2.ToArray());//IDだし ★デカフォ
+			sortIndex = w.sortSmall(sortIndex,sortValues.ToArray());//IDだし ★デカフォ
 		}else
 		{
 			// All other orders put higher values first.
-			sortIndex = w.sortBig(sortIndex,ijkl2.ToArray());//IDだし 値はそのまま出て来る IDからルートに変更するべきでは？inbox IDだといまいち
+			sortIndex = w.sortBig(sortIndex,sortValues.ToArray());//IDだし 値はそのまま出て来る IDからルートに変更するべきでは？inbox IDだといまいち
 		}
 
 
 
 		//表示の位置を変更
 
-		//ijkl[i]の大きさが004ならcinfos[0]はrect.transform.localPosition = makePos(2);…のように変化したいということ　ならtempで入れ替え
+		//indexList[i]の大きさが004ならcinfos[0]はrect.transform.localPosition = makePos(2);…のように変化したいということ　ならtempで入れ替え
 		for(int i=0;i<sortIndex.GetLength(0);i++)
 		{
 			// Only positions move; the cinfos array itself keeps its order.

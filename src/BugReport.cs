@@ -233,15 +233,15 @@ public class BugReport : MonoBehaviour {
 		string text = string.Empty;
 		string textEn = string.Empty;
 		
-		string spliter = "---------------\n";
+		string splitter = "---------------\n";
 		
-		text = "[タイトル]"+bd.title+"\n"+spliter;
-		text += "[詳細]"+bd.text+"\n"+spliter;
-		text += "[AORYUから]"+bd.coment+"\n";
+		text = "[タイトル]"+bd.title+"\n"+splitter;
+		text += "[詳細]"+bd.text+"\n"+splitter;
+		text += "[AORYUから]"+bd.comment+"\n";
 		
-		textEn = "[Title]"+bd.titleEn+"\n"+spliter;
-		textEn += "[Detail]"+bd.textEn+"\n"+spliter;
-		textEn += "[from QUALARIA]"+bd.comentEn+"\n";
+		textEn = "[Title]"+bd.titleEn+"\n"+splitter;
+		textEn += "[Detail]"+bd.textEn+"\n"+splitter;
+		textEn += "[from QUALARIA]"+bd.commentEn+"\n";
 		
 		gd.makeWindowOK(text, textEn);
 	}
@@ -769,11 +769,11 @@ public class BugReport : MonoBehaviour {
 		public int ID = -1;
 		public string title = string.Empty;
 		public string text = string.Empty;
-		public string coment = string.Empty;
+		public string comment = string.Empty;
 		
 		public string titleEn = string.Empty;
 		public string textEn = string.Empty;
-		public string comentEn = string.Empty;
+		public string commentEn = string.Empty;
 		
 		public BugReport.BugData.State state;
 		public int hokokuNum;
@@ -796,11 +796,11 @@ public class BugReport : MonoBehaviour {
 			ID = int.Parse(d[0]);
 			title = d[1];
 			text = d[2];
-			coment = d[3];
+			comment = d[3];
 			
 			titleEn = d[4];
 			textEn = d[5];
-			comentEn = d[6];
+			commentEn = d[6];
 			
 			// The number must match the State order, from START at 0 to FIX at 4.
 			state = (BugReport.BugData.State)(int.Parse(d[7]));

@@ -14,7 +14,7 @@ public class BugReportLineReport : MonoBehaviour {
 	
 	
 	
-	public void init(int ureportid, string title, bool neww, MyWork.ClickMethodInt click, bool makenew)
+	public void init(int ureportid, string title, bool isNew, MyWork.ClickMethodInt click, bool makenew)
 	{
 		if (w == null) {
 			w = gameObject.AddComponent<MyWork>();
@@ -26,7 +26,7 @@ public class BugReportLineReport : MonoBehaviour {
 		
 		// The new mark hides on the first click; the saved new flag is removed separately in
 		// clickReportLine.
-		if (neww) {
+		if (isNew) {
 			ob_new.SetActive(true);
 			w.setButtonClick(button, offNew);
 		} else {

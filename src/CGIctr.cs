@@ -54,13 +54,13 @@ public class CGIctr
 	/// <returns>
 	/// 通信結果（NONE＝終了していない）
 	/// </returns>
-	public Result checkEnd( bool loginn )
+	public Result checkEnd( bool forLogin )
 	{
 		// A request refused before it started reports its refusal reason here on every poll, so
 		// the caller is never left waiting on a request that was never sent.
 		if( notinvoke!=Result.NONE ) return notinvoke;
 	
-		if( loginn )
+		if( forLogin )
 		{
 			// The login variant skips the loginOK check, because loginOK only becomes true after
 			// this login request itself completes.

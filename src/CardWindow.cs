@@ -58,7 +58,7 @@ public class CardWindow : MonoBehaviour
     /// </summary>
     private static int lvupID = 0;          //レベルが上がったキャラID。
 
-    private GameObject cardWindow;
+    private GameObject skillLvUpWindow;
     #endregion
 
     #region Scene
@@ -401,7 +401,7 @@ public class CardWindow : MonoBehaviour
             // The level-up window is polled: when it closes, its flags tell whether the list needs
             // redrawing and whether cards were used, which counts as a level-up for
             // getLvUpCharaID.
-            if(cardWindow == null)
+            if(skillLvUpWindow == null)
             {
                 //スキルレベルアップできたか？
                 if (SkillLvUpWindow.isLvupFlag())
@@ -522,8 +522,8 @@ public class CardWindow : MonoBehaviour
         eflvup.play();
 
         //スキル、特能習得のチェック。
-        string skillmes = string.Empty;
-        string speengmes = string.Empty;
+        string mes = string.Empty;
+        string mesEn = string.Empty;
         int[] learned;
         learned = card.c.getLearnSkills();
         if(learned.GetLength(0) > 0)
@@ -531,9 +531,9 @@ public class CardWindow : MonoBehaviour
             for(int i = 0; i < learned.GetLength(0); i++)
             {
                 if (english)
-                    speengmes += "Skill:" + lib_skill.getS(learned[i], 3) + " learned!\n";
+                    mesEn += "Skill:" + lib_skill.getS(learned[i], (int)SkillDLab.Para.NAMEEN) + " learned!\n";
                 else
-                    skillmes += "ｽｷﾙ:" + lib_skill.getS(learned[i], 1) + "習得！\n";
+                    mes += "ｽｷﾙ:" + lib_skill.getS(learned[i], (int)SkillDLab.Para.NAME) + "習得！\n";
             }
         }
         learned = card.c.getLearnSpecials();
@@ -542,14 +542,14 @@ public class CardWindow : MonoBehaviour
             for (int i = 0; i < learned.GetLength(0); i++)
             {
                 if (english)
-                    speengmes += "Ability:" + lib_spe.getS(learned[i], 3) + " learned!\n";
+                    mesEn += "Ability:" + lib_spe.getS(learned[i], (int)SpecialDLab.Para.NAMEEN) + " learned!\n";
                 else
-                    skillmes += "特能:" + lib_spe.getS(learned[i], 1) + "習得！\n";
+                    mes += "特能:" + lib_spe.getS(learned[i], (int)SpecialDLab.Para.NAME) + "習得！\n";
             }
         }
-        if (skillmes.Length > 0 || speengmes.Length > 0)
+        if (mes.Length > 0 || mesEn.Length > 0)
         {
-            gd.makeWindowOK(skillmes, speengmes);
+            gd.makeWindowOK(mes, mesEn);
             upSkillSpeArea();
         }
         return true;
@@ -631,14 +631,14 @@ public class CardWindow : MonoBehaviour
     {
         // Stops a second level-up window from opening while one is still open; Update clears the
         // state once the window has been destroyed.
-        if (cardWindow != null)
+        if (skillLvUpWindow != null)
             return;
-        cardWindow = (GameObject)Instantiate(w.loadR("Prefabs/home/SkillLvUpWindow"));
-        SkillLvUpWindow lvup = cardWindow.GetComponent<SkillLvUpWindow>();
+        skillLvUpWindow = (GameObject)Instantiate(w.loadR("Prefabs/home/SkillLvUpWindow"));
+        SkillLvUpWindow lvup = skillLvUpWindow.GetComponent<SkillLvUpWindow>();
         lvup.init(gd, cardID, mode, skillid);
-        cardWindow.transform.parent = transform.parent;
-        cardWindow.transform.localScale = Vector3.one;
-        cardWindow.transform.localPosition = Vector3.zero;
+        skillLvUpWindow.transform.parent = transform.parent;
+        skillLvUpWindow.transform.localScale = Vector3.one;
+        skillLvUpWindow.transform.localPosition = Vector3.zero;
     }
 
     /// <summary>

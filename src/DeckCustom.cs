@@ -197,7 +197,7 @@ public class DeckCustom : MonoBehaviour {
         boxlist = boxlistOb.GetComponent<BoxListCtr>();
         BoxListCtr.CardInfo[] cards = gd.box.getBoxList();
 
-        List<BoxListCtr.CardInfo> task = new List<BoxListCtr.CardInfo>();
+        List<BoxListCtr.CardInfo> candidates = new List<BoxListCtr.CardInfo>();
         for (int i = 0; i < cards.GetLength(0); i++)
         {
             bool dupl = false;
@@ -213,9 +213,9 @@ public class DeckCustom : MonoBehaviour {
             }
             if (dupl)
                 continue;
-            task.Add(cards[i]);
+            candidates.Add(cards[i]);
         }
-        boxlist.init(gd, task.ToArray(), BoxListCtr.Mode.DECK, boxClickCard);
+        boxlist.init(gd, candidates.ToArray(), BoxListCtr.Mode.DECK, boxClickCard);
     }
 
     /// <summary>

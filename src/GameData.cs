@@ -320,17 +320,17 @@ public class GameData : MonoBehaviour
 		Destroy(go);
 	}
 
-	public void makeWindowOK(string coment,string comentEn)
+	public void makeWindowOK(string comment,string commentEn)
 	{
-		makeWindowOK(string.Empty,coment,string.Empty,comentEn,null);
+		makeWindowOK(string.Empty,comment,string.Empty,commentEn,null);
 	}
 
-	public void makeWindowOK(string coment,string comentEn,MyWork.ClickMethod method)
+	public void makeWindowOK(string comment,string commentEn,MyWork.ClickMethod method)
 	{
-		makeWindowOK(string.Empty,coment,string.Empty,comentEn,method);
+		makeWindowOK(string.Empty,comment,string.Empty,commentEn,method);
 	}
 
-	public void makeWindowOK(string title,string coment,string titleEn,string comentEn,MyWork.ClickMethod method)
+	public void makeWindowOK(string title,string comment,string titleEn,string commentEn,MyWork.ClickMethod method)
 	{
 		GameObject go = (GameObject)Instantiate(w.loadR("Prefabs/My/MyWindow"));
 		GameObject bc = GameObject.Find("BannerCanvas");
@@ -345,14 +345,14 @@ public class GameData : MonoBehaviour
 
 		if(method == null)
 		{
-			window.init(title,coment,titleEn,comentEn,GameData.english,
+			window.init(title,comment,titleEn,commentEn,GameData.english,
 			delegate{
 					UICanvasSetCamera.onlyOff();
 					se(1);
 				});
 		}else
 		{
-			window.init(title,coment,titleEn,comentEn,GameData.english,
+			window.init(title,comment,titleEn,commentEn,GameData.english,
 			delegate{
 					UICanvasSetCamera.onlyOff();
 					se(1);

@@ -55,12 +55,12 @@ public class MySound : MonoBehaviour
     //------------------------
     // サウンドスイッチオフ
     //------------------------
-    public void setOff(bool offf)
+    public void setOff(bool off)
     {
         // Pausing must happen before soundOff is set, because bgmPause does nothing once sound is
         // off.
-        if (offf) bgmPause();
-        soundOff = offf;
+        if (off) bgmPause();
+        soundOff = off;
     }
 
     public void setOff()

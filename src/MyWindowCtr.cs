@@ -11,13 +11,13 @@ public class MyWindowCtr : MonoBehaviour {
 	private MyWork.ClickMethod onOk;
 	private bool closed = false;
 
-	public void init(string title, string coment, string titleEn, string comentEn, bool english, MyWork.ClickMethod onOk) {
+	public void init(string title, string comment, string titleEn, string commentEn, bool english, MyWork.ClickMethod onOk) {
 		this.onOk = onOk;
 		if (text_title != null) {
 			text_title.text = english ? titleEn : title;
 		}
 		if (text_coment != null) {
-			text_coment.text = english ? comentEn : coment;
+			text_coment.text = english ? commentEn : comment;
 		}
 	}
 

@@ -59,9 +59,9 @@ public class Ranking : MonoBehaviour {
 
 	void taskNet(){
 		if(scene != Scene.NETWAIT){return;}
-		CGIctr.Result a = cgi.checkEnd();
-		if(a != CGIctr.Result.NONE){
-			if(a == CGIctr.Result.OK){
+		CGIctr.Result result = cgi.checkEnd();
+		if(result != CGIctr.Result.NONE){
+			if(result == CGIctr.Result.OK){
 				Json js = cgi.getDownData();
 				setData(js);
 				// The raw reply is cached so the offline branch can rebuild the same view.

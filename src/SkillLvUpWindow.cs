@@ -70,11 +70,11 @@ public class SkillLvUpWindow : MonoBehaviour{
 		int lv = skillLv;
 		// Button 0 spends the same card; buttons 1 and 2 spend card IDs 70 and 30, and must line
 		// up with the array in click.
-		int[] c = new int[]{cardID,70,30};
+		int[] cardids = new int[]{cardID,70,30};
 		for(int i=0;i<button.GetLength(0);i++){
-			CardBox.Card d = gd.box.getCardInBox(c[i]);
+			CardBox.Card card = gd.box.getCardInBox(cardids[i]);
 			// Cards not in the box hide their button.
-			if(d == null){
+			if(card == null){
 				button[i].SetActive(false);
 				continue;
 			}
@@ -89,7 +89,7 @@ public class SkillLvUpWindow : MonoBehaviour{
 			}else if(i == 2){
 				button_per[i].text = "" + CardWindow.getSkillUpPerAo(lv) + "%";
 			}
-			button_num[i].text = "x" + d.num;
+			button_num[i].text = "x" + card.num;
 		}
 	}
 
@@ -172,17 +172,17 @@ public class SkillLvUpWindow : MonoBehaviour{
 			upButton();
 			upTitle();
 			//何か演出
-			UIImageEffectBlinkColor i = line.GetComponent<UIImageEffectBlinkColor>();
-			if(i != null){
-				Destroy(i);
+			UIImageEffectBlinkColor blink = line.GetComponent<UIImageEffectBlinkColor>();
+			if(blink != null){
+				Destroy(blink);
 			}
-			i = line.AddComponent<UIImageEffectBlinkColor>();
-			i.rgba = new int[4];
-			i.rgba[0] = 255;
-			i.rgba[1] = 255;
-			i.rgba[2] = 255;
-			i.rgba[3] = 255;
-			i.stopTime = 1f;
+			blink = line.AddComponent<UIImageEffectBlinkColor>();
+			blink.rgba = new int[4];
+			blink.rgba[0] = 255;
+			blink.rgba[1] = 255;
+			blink.rgba[2] = 255;
+			blink.rgba[3] = 255;
+			blink.stopTime = 1f;
 
 			line.GetComponent<UnityEngine.UI.Image>().color = new Color(0.08235294f,0.08235294f,0.08235294f,171/255f);//通常状態
 			eflvup.play();
